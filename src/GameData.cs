@@ -192,7 +192,7 @@ public class PlayerData
 	{
 		//updateData
 		string pdata;
-		if (GameObject.Find ("Script").GetComponent<Main> ().mode == MainMode.Normal) {
+		if (GameObject.Find ("Script").GetComponent<Main> ().mode == Main.PlayMode.Endless) {
 			pdata = GameObject.Find ("Script").GetComponent<Main> ().GetSaveData ();
 			// This value means there is no real progress, so the last saved data is kept.
 			if (pdata=="default,0,0,0")

@@ -510,7 +510,7 @@ public class GameUI : MonoBehaviour
                 {
                     HideSkin();
                 }
-                else if (GetComponent<Main>().mode == Main.PlayMode.Standard)
+                else if (GetComponent<Main>().mode == Main.PlayMode.Endless)
                 {
                     GameObject.Find("Canvas/HellowWorld").GetComponent<HelloWorld>().BackToMenu();
                 }
@@ -566,7 +566,7 @@ public class GameUI : MonoBehaviour
     {
         // Settings only open during standard play, so the back key and the settings button cannot
         // open them mid-advert-mode or mid-transition.
-        if (GetComponent<Main>().isGameStart && GetComponent<Main>().mode == Main.PlayMode.Standard)
+        if (GetComponent<Main>().isGameStart && GetComponent<Main>().mode == Main.PlayMode.Endless)
         {
             isShowSetting = true;
             GetComponent<Main>().isGameStart = false;
