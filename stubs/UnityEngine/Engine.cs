@@ -390,7 +390,7 @@ namespace UnityEngine
             for (Type t = src.GetType(); t != null && t != typeof(Object); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if ((f.Attributes & FieldAttributes.NotSerialized) != 0 || f.IsInitOnly) continue;
+                    if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly) continue;
                     bool engineType = t.Namespace != null && t.Namespace.StartsWith("UnityEngine");
                     if (!f.IsPublic && !engineType && f.GetCustomAttribute(typeof(SerializeField)) == null) continue;
                     if (!Serializable(f.FieldType)) continue;
