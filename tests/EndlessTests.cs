@@ -34,7 +34,7 @@ public class EndlessTests
         return false;
     }
 
-    static void Solve()
+    public static void Solve()
     {
         for (int i = 0; i < 20 && !Stage.isCleanLevel(); i++) Assert.True(SwapOneHome());
         Assert.True(Stage.isCleanLevel());
@@ -49,6 +49,18 @@ public class EndlessTests
             Harness.Tap(marked[i]);
             Harness.Tap(marked[i + 1]);
         }
+    }
+
+    // A first launch: the intro, a click, the tutorial solved, the next level built.
+    public static string StartPastTheTutorial(int seed)
+    {
+        string data = Harness.Start(seed: seed);
+        Harness.Wait(5);
+        Example.Program.Execute("click 375 667");
+        Harness.Wait(2);
+        TapMarkedPairs();
+        NextLevel();
+        return data;
     }
 
     static void NextLevel()
@@ -101,12 +113,7 @@ public class EndlessTests
     [Fact]
     public void LevelsAreSolvedByTapsAndTheSameTileTwiceOnlyDeselects()
     {
-        string data = Harness.Start(seed: 3);
-        Harness.Wait(5);
-        Example.Program.Execute("click 375 667");
-        Harness.Wait(2);
-        TapMarkedPairs();
-        NextLevel();
+        string data = StartPastTheTutorial(3);
 
         GameObject tile = Tile(0, 0);
         string before = Main.GetSaveData();
@@ -126,12 +133,7 @@ public class EndlessTests
     [Fact]
     public void AQuitMidLevelResumesTheSameBoardAndHintsFromTheMenu()
     {
-        string data = Harness.Start(seed: 5);
-        Harness.Wait(5);
-        Example.Program.Execute("click 375 667");
-        Harness.Wait(2);
-        TapMarkedPairs();
-        NextLevel();
+        string data = StartPastTheTutorial(5);
         Solve();
         NextLevel();
         Example.Program.Execute("send Script GameUI.ShowTips");
