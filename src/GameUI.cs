@@ -336,7 +336,7 @@ public class GameUI : MonoBehaviour
             TipBtn.gameObject.SetActive(true);
             SettingBtn.gameObject.SetActive(true);
             SkinBtn.gameObject.SetActive(true);
-            GameObject.Find("Canvas/PlayScene/LevelUI").gameObject.SetActive(true);
+            GameObject.Find("Canvas/PlayScene").transform.FindChild("LevelUI").gameObject.SetActive(true);
         }
     }
 
@@ -346,7 +346,7 @@ public class GameUI : MonoBehaviour
         TipBtn.gameObject.SetActive(false);
         SettingBtn.gameObject.SetActive(false);
         SkinBtn.gameObject.SetActive(false);
-        GameObject.Find("Canvas/PlayScene/LevelUI").gameObject.SetActive(false);
+        GameObject.Find("Canvas/PlayScene").transform.FindChild("LevelUI").gameObject.SetActive(false);
     }
 
     /// <summary>
@@ -724,7 +724,7 @@ public class GameUI : MonoBehaviour
                     WatchBtn.GetComponent<Button>().interactable = false;
                     WatchBtn.GetComponentInChildren<Text>().color = DC;
                     InfiniteBtn.GetComponent<Button>().interactable = false;
-                    InfiniteBtn.GetComponentInChildren<Text>().color = DC;
+                    InfiniteBtn.GetComponentInChildren<Text>(true).color = DC;
                     ShopScene.transform.FindChild("PCTIText").GetComponent<Text>().DOFade(1, 0.35f);
 
                 }
@@ -737,7 +737,7 @@ public class GameUI : MonoBehaviour
                     if (products != null)
                     {
                         InfiniteBtn.GetComponent<Button>().interactable = true;
-                        InfiniteBtn.GetComponentInChildren<Text>().color = Color.white;
+                        InfiniteBtn.GetComponentInChildren<Text>(true).color = Color.white;
                         string text = string.Empty;
                         products.TryGetValue("SM_HINTS", out text);
                         if (text != string.Empty)
@@ -748,7 +748,7 @@ public class GameUI : MonoBehaviour
                     else
                     {
                         InfiniteBtn.GetComponent<Button>().interactable = false;
-                        InfiniteBtn.GetComponentInChildren<Text>().color = DC;
+                        InfiniteBtn.GetComponentInChildren<Text>(true).color = DC;
                     }
                     // The watch button is only enabled if a rewarded advert is already loaded, so
                     // a tap always has something to show.
@@ -1826,13 +1826,13 @@ public class GameUI : MonoBehaviour
         if (GameData.instance().pd.AD == 1)
         {
             RemoveAdsBtn.gameObject.SetActive(true);
-            GameObject.Find("Canvas/SettingScene/Setting/RenewButton").transform.localPosition = new Vector3(-82, -284, 0);
+            RenewButton.transform.localPosition = new Vector3(-82, -284, 0);
             GameObject.Find("Canvas/SettingScene/Setting/RestartButton").transform.localPosition = new Vector3(-82, -424, 0);
         }
         else
         {
             RemoveAdsBtn.gameObject.SetActive(false);
-            GameObject.Find("Canvas/SettingScene/Setting/RenewButton").transform.localPosition = new Vector3(-82, -144, 0);
+            RenewButton.transform.localPosition = new Vector3(-82, -144, 0);
             GameObject.Find("Canvas/SettingScene/Setting/RestartButton").transform.localPosition = new Vector3(-82, -284, 0);
         }
     }
