@@ -63,7 +63,7 @@ public class EndlessTests
         return data;
     }
 
-    static void NextLevel()
+    public static void NextLevel()
     {
         Harness.Wait(1);
         Assert.True(Harness.Script<GameUI>().NextBtn.gameObject.activeSelf);
