@@ -14,8 +14,8 @@ public static class Harness
     public static System.IO.StringWriter Log = new System.IO.StringWriter();
     public static readonly string Root = Example.Repo.Root();
 
-    /// <summary>Starts a scene on a data folder (a new empty one unless given), as a fresh launch of the app.</summary>
-    public static string Start(string scene = "Main", string data = null, int seed = 1)
+    /// <summary>Starts a scene on a data folder (a new empty one unless given), as a fresh launch of the app; assets: the folder holding Resources/ (src/ unless given).</summary>
+    public static string Start(string scene = "Main", string data = null, int seed = 1, string assets = null)
     {
         typeof(GameData).GetField("self", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         if (data == null)
@@ -26,7 +26,7 @@ public static class Harness
         Log = new System.IO.StringWriter();
         Console.SetOut(Log);
         UnityEngine.Random.InitState(seed);
-        Engine.Init(Path.Combine(Root, "src"), data, 750, 1334);
+        Engine.Init(assets ?? Path.Combine(Root, "src"), data, 750, 1334);
         Engine.Online = true;
         Engine.QuitRequested = false;
         if (!registered)
