@@ -25,33 +25,11 @@ public class Transfer : MonoBehaviour
     /// </summary>
     public IEnumerator LoadJSON()
     {
-        if (string.IsNullOrEmpty(url))
-        {
-            Debug.Log("dev:remote switch has no url, keeping ad_on " + js.ad_on + " rate " + js.rate);
-            yield break;
-        }
         WWW www = new WWW(url);
         yield return www;
         if (string.IsNullOrEmpty(www.error))
         {
-            RemoteSwitch loaded = null;
-            try
-            {
-                loaded = JsonMapper.ToObject<RemoteSwitch>(www.text);
-            }
-            catch (System.Exception e)
-            {
-                Debug.Log("dev:remote switch unreadable: " + e.Message);
-            }
-            if (loaded != null)
-            {
-                // A missing or zero rate keeps the working one, so the modulo never divides by 0.
-                if (loaded.rate <= 0)
-                {
-                    loaded.rate = js.rate;
-                }
-                js = loaded;
-            }
+            js = JsonMapper.ToObject<RemoteSwitch>(www.text);
             Debug.Log("dev:remote switch loaded ad_on " + js.ad_on + " rate " + js.rate);
         }
         else
