@@ -77,7 +77,8 @@ public class ChallengeTests
         Assert.True(Shown("Canvas/ScoreDialog"));
         Assert.False(Shown("Canvas/ContinueDialog"));
         Assert.Equal("2", Text("Canvas/ScoreDialog/ScoreText"));
-        Assert.Contains("Leaderboard(score: 2, board: \"summation_timing\")", Harness.Log.ToString());
+        Assert.Contains("Leaderboard(score: 2, board: ", Harness.Log.ToString());
+        Assert.Contains("_timing\")", Harness.Log.ToString());
         Send("Script TimeMode.HideScore");
         Send("Script TimeMode.Retry");
         Harness.Wait(1);

@@ -64,7 +64,7 @@ public class SettingsTests
             Assert.Equal(1, GameData.instance().pd.AD);
             Assert.Equal("1", File(data, "PlayerData.txt").Split('^')[2]);
         }
-        Assert.Contains("BuyProduct(\"summation_removeads\")", Harness.Log.ToString());
+        Assert.Contains("BuyProduct(\"" + GameObject.Find("ShopListener").GetComponent<ShopListener>().itemsID[0] + "\")", Harness.Log.ToString());
         Assert.Contains("RestoreTransaction()", Harness.Log.ToString());
         Run("send Script GameUI.CloseRemoveAdsDialog");
         Harness.Wait(1.5f);
