@@ -91,14 +91,6 @@ namespace DG.Tweening
             foreach (Tween t in tweens) if (ReferenceEquals(t.target, target) && !t.paused) { t.paused = true; n++; }
             return n;
         }
-
-        public static int KillAll(bool complete = false)
-        {
-            int n = tweens.Count;
-            foreach (Tween t in tweens) t.killed = true;
-            tweens.Clear();
-            return n;
-        }
     }
 
     public static class TweenSettingsExtensions

@@ -14,30 +14,24 @@ public class LevelTests
         Main main = Harness.Script<Main>();
         StageSet stage = GameObject.Find("EV_Stage").GetComponent<StageSet>();
         HashSet<int> keys = new HashSet<int>();
-        main.TestLevel();
-        keys.Add((int)Harness.Field(main, "previousDifficult"));
-        main.CleanBoard();
+        System.Action<System.Action> build = b =>
+        {
+            b();
+            keys.Add((int)Harness.Field(main, "previousDifficult"));
+            Assert.True(main.EM.GetPoolCount() >= 2);
+            Assert.False(stage.isCleanLevel());
+            main.CleanBoard();
+            Engine.Step();
+        };
+        build(main.TestLevel);
         for (int pass = 0; pass < 4; pass++)
         {
             GameData.instance().pd.level = 0;
-            for (int level = 1; level <= 10; level++)
-            {
-                main.NextLevel();
-                keys.Add((int)Harness.Field(main, "previousDifficult"));
-                Assert.True(main.EM.GetPoolCount() >= 2);
-                Assert.False(stage.isCleanLevel());
-                main.CleanBoard();
-                Engine.Step();
-            }
+            for (int level = 1; level <= 10; level++) build(main.NextLevel);
             for (int level = 1; level <= 60; level++)
             {
                 Harness.Script<TimeMode>().level = level;
-                main.BuildTimeModeLevel();
-                keys.Add((int)Harness.Field(main, "previousDifficult"));
-                Assert.True(main.EM.GetPoolCount() >= 2);
-                Assert.False(stage.isCleanLevel());
-                main.CleanBoard();
-                Engine.Step();
+                build(() => main.BuildTimeModeLevel());
             }
         }
         for (int key = 0; key <= 60; key++) Assert.Contains(key, keys);

@@ -22,7 +22,6 @@ namespace UnityEngine
         public Vector2 position;
         public TouchPhase phase;
         public float pressure;
-        public int fingerId;
     }
 
     public static class Input
@@ -298,7 +297,6 @@ namespace UnityEngine
                     pixels[(y + destY) * width + x + destX] = Color.black;
         }
         public void Apply() { }
-        public Color GetPixel(int x, int y) { return pixels[y * width + x]; }
         public byte[] EncodeToPNG() { return Png.Encode(width, height, pixels); }
     }
 
@@ -334,7 +332,6 @@ namespace UnityEngine
         readonly Dictionary<string, int> ints = new Dictionary<string, int>();
         public Material(Shader shader) { this.shader = shader; }
         public void SetInt(string name, int value) { ints[name] = value; }
-        public int GetInt(string name) { int v; ints.TryGetValue(name, out v); return v; }
         public bool SetPass(int pass) { return true; }
     }
 
