@@ -187,8 +187,12 @@ public class EquationManager : MonoBehaviour
             for ( int k = 0; k < messupLevel; k++ ) {
                 int b = UnityEngine.Random.Range ( Math.Max ( 1, emd.value - 9 ), Math.Min ( 9, emd.value - 1 ) );
                 // Rerolls until b differs from both real addends and from every decoy already
-                // drawn; the range is small, so a large messupLevel can make this loop run for a
-                // long time.
+                // drawn; when no such digit is left in the small range, the generator gives up.
+                bool left = false;
+                for ( int c = Math.Max ( 1, emd.value - 9 ); c < Math.Min ( 9, emd.value - 1 ); c++ )
+                    left |= c != emd.elementsArr [0] && c != emd.elementsArr [1] && !BigBowl.Contains ( c );
+                if ( !left )
+                    return false;
                 while ( b == emd.elementsArr [0] || b == emd.elementsArr [1] || BigBowl.Contains ( b ) ) {
                     b = UnityEngine.Random.Range ( Math.Max ( 1, emd.value - 9 ), Math.Min ( 9, emd.value - 1 ) );
                 }

@@ -4,10 +4,17 @@ using Xunit;
 
 public class LevelTests
 {
-    // The tutorial's board, endless levels 1..10 and timed levels (built as level x 3) reach every key of the table;
-    // the endless progress stays at most 10, where the board's numbers come from the straight generator.
+    // The tutorial's board, endless levels 1..60 (past 10 the decoy generator joins in) and timed levels (built as
+    // level x 3) reach every key of the table; a build that never ends fails the test instead of hanging it.
     [Fact]
     public void EveryEntryOfTheDifficultyTableBuildsABoard()
+    {
+        System.Threading.Tasks.Task run = System.Threading.Tasks.Task.Run(BuildEveryEntry);
+        Assert.True(run.Wait(System.TimeSpan.FromSeconds(90)), "a level build froze");
+        run.GetAwaiter().GetResult();
+    }
+
+    static void BuildEveryEntry()
     {
         Harness.Start();
         Harness.Wait(1);
@@ -27,7 +34,7 @@ public class LevelTests
         for (int pass = 0; pass < 4; pass++)
         {
             GameData.instance().pd.level = 0;
-            for (int level = 1; level <= 10; level++) build(main.NextLevel);
+            for (int level = 1; level <= 60; level++) build(main.NextLevel);
             for (int level = 1; level <= 60; level++)
             {
                 Harness.Script<TimeMode>().level = level;
