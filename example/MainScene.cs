@@ -155,8 +155,8 @@ namespace Example
             hello.AdvertBtn = B.Btn("AdvertBtn", hw, 200, -300, "btn_challenge", "Challenge");
             hello.SkinBtn = B.Btn("SkinBtn", hw, 0, -480, "btn_skin", "Skins");
 
-            // the intro's flash, removed by its animation's last event (AnimationDestroy.Destroy)
-            B.Img("flash", hw, 0, 0, B.Rgba(1, 1, 1, 0.6f), "flash").gameObject.AddComponent<AnimationDestroy>();
+            // the intro's flash, removed by its animation's last event (AnimationDestroy.Destroy), sent here at the clip's end
+            B.Img("flash", hw, 0, 0, B.Rgba(1, 1, 1, 0.6f), "flash").gameObject.AddComponent<AnimationDestroy>().Invoke("Destroy", 1f);
 
             // the back-key toast on the menu
             GameObject toast = B.Node("toast", canvas, 0, Menu - 450);
@@ -472,8 +472,8 @@ namespace Example
             // the localized "tap" word under the title's tap circle
             SpriteRenderer word = B.Spr("TapWord", (GameObject)null, 0, 8.2f, 0, "tapword");
             B.Loc<LeanLocalizedSpriteRenderer>(word.gameObject, "TapWord");
-            // a petal on the title that falls when its animation calls "fall"
-            B.Spr("Petal", (GameObject)null, 1.6f, 15.2f, 0, "petal").gameObject.AddComponent<Flower>();
+            // a petal on the title that falls when its animation calls "fall", sent here at the clip's end
+            B.Spr("Petal", (GameObject)null, 1.6f, 15.2f, 0, "petal").gameObject.AddComponent<Flower>().Invoke("fall", 1f);
         }
 
         // ------------------------------------------------------------------ the Script object

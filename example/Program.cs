@@ -24,7 +24,7 @@ namespace Example
     ///   send PATH [Component.]METHOD [ARG]
     ///                              with a component: call that component's public method (a UI
     ///                              button's click); without: SendMessage to the object (a platform callback)
-    ///   set PATH VALUE             type into an InputField, or choose a Dropdown entry (by its text, else by index)
+    ///   set PATH VALUE             type into an InputField, choose a Dropdown entry (by its text, else by index), or move a Slider
     ///   swipe left|right           a swipe gesture to the FingerGestures object
     ///   drag DX DY                 a drag gesture over three frames (started, moved by DX,DY screen pixels, ended)
     ///   key escape                 the back key for one frame
@@ -433,7 +433,13 @@ namespace Example
                 drop.value = index;
                 return;
             }
-            throw new ArgumentException(go.name + " has no InputField or Dropdown");
+            Slider slider = go.GetComponent<Slider>();
+            if (slider != null)
+            {
+                slider.value = Float(value);
+                return;
+            }
+            throw new ArgumentException(go.name + " has no InputField, Dropdown or Slider");
         }
 
         // ------------------------------------------------------------------ show
