@@ -3,6 +3,7 @@ using UnityEngine;
 public class Fly : MonoBehaviour {
 
     private Vector3 target = Vector3.zero;
+    private bool hasTarget;
     private string id_index;
     private bool isT;
     private float tsp;
@@ -15,6 +16,7 @@ public class Fly : MonoBehaviour {
     {
         id_index = i;
         target = p;
+        hasTarget = true;
         angle = 210 + Random.Range ( 0, 40 );
         speed = 0.25f + Random.Range(0,10)/100f;
         tan_0 = 0;
@@ -39,8 +41,8 @@ public class Fly : MonoBehaviour {
 	// Update is called once per frame
 	private void Update ()
     {
-        // Vector3.zero means no target, so a target placed at the exact origin is never flown to.
-        if ( target != Vector3.zero ) {
+        // Flies only once SetPosition has given a target, wherever it lies (the origin too).
+        if ( hasTarget ) {
             if ( isT ) {
                 float tarangle = Mathf.Atan2 (target.y - transform.position.y, target.x - transform.position.x) * Mathf.Rad2Deg;
                 float v = Vector2.Distance(new Vector2(transform.position.x, transform.position.y), new Vector2(target.x, target.y));
@@ -54,7 +56,7 @@ public class Fly : MonoBehaviour {
                 speed = Mathf.Min(Mathf.Max(v * 0.01f,0.15f),0.2f);
                 if (v <= speed) {
                     transform.position = target;
-                    target = Vector3.zero;
+                    hasTarget = false;
                     Destroy ( gameObject );
                     GameObject.Find ( "EV_Stage" ).GetComponent<StageSet> ().ShowTips ( id_index );
                 }

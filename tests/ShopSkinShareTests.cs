@@ -62,6 +62,24 @@ public class ShopSkinShareTests
         Assert.Equal(picked, Saved(data)[4]);
     }
 
+    // Chain 0's tile 00 lies in chain 2's first slot; the board is moved so that its hint mark sits at the world's origin.
+    [Fact]
+    public void AHintToATileAtTheOriginLandsAndTheBoardAnswersAgain()
+    {
+        Resume(4, 3, Shuffled);
+        EquationManager em = Harness.Script<Main>().EM;
+        em.hidePool.RemoveAll(k => k != "00");
+        Vector3 tip = Tile(2, 0).transform.FindChild("MessupTip").position;
+        GameObject.Find("EV_Stage").transform.position -= new Vector3(tip.x, tip.y, 0);
+        Run("send Script GameUI.ShowTips");
+        Harness.Wait(5);
+        Assert.Null(GameObject.Find("FLY_Ins"));
+        Assert.Equal(new System.Collections.Generic.List<string> { "00" }, em.tipsPool);
+        Assert.True(Tile(0, 0).transform.FindChild("MessupTip").gameObject.activeSelf);
+        Harness.Tap(Tile(1, 0));
+        Assert.True(Tile(1, 0).transform.FindChild("StatusCircle").gameObject.activeSelf);
+    }
+
     [Fact]
     public void NoHintsLeftOpensTheShopAndItsAdAddsThree()
     {
