@@ -223,6 +223,9 @@ public class EditorMain : MonoBehaviour {
 		foreach (string k in keys) {
 			string v;
 			dictionary.TryGetValue (k, out v);
+			// The empty placeholder of a map added but not yet named is left out.
+			if (v == string.Empty)
+				continue;
 			// Maps are joined with ';', so map data must not contain ';'.
 			alldata = alldata + v + ';';	
 		}

@@ -29,13 +29,20 @@ public class EditorTests
         return Stage.isSpaceEditMode(x, y, d, length * 2 + 1, out root, out index, out link);
     }
 
-    [Fact]
-    public void AMapMadeInTheEditorIsSavedRenamedAndReadByTheGame()
+    /// <summary>A folder holding a copy of the stored maps (Resources/EditorData.txt), for the scenes' assets.</summary>
+    static string CopyOfTheMaps(out string file)
     {
         string assets = Path.Combine(Path.GetTempPath(), "game-assets-" + System.Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(Path.Combine(assets, "Resources"));
-        string file = Path.Combine(assets, "Resources", "EditorData.txt");
+        file = Path.Combine(assets, "Resources", "EditorData.txt");
         File.Copy(Path.Combine(Harness.Root, "src", "Resources", "EditorData.txt"), file);
+        return assets;
+    }
+
+    [Fact]
+    public void AMapMadeInTheEditorIsSavedRenamedAndReadByTheGame()
+    {
+        string assets = CopyOfTheMaps(out string file);
         string[] stored = Maps(file);
 
         Harness.Start("Editor", assets: assets);
@@ -80,6 +87,25 @@ public class EditorTests
         var byKey = (Dictionary<string, string>)Harness.Field(Harness.Script<Main>(), "configKeyData");
         Assert.Contains("zz02,2,1,1", byKey["2,1,1"].Split('/'));
         Assert.Equal(zz02, ((Dictionary<string, string>)Harness.Field(Harness.Script<Main>(), "fileData"))["zz02,2,1,1"].Trim());
+    }
+
+    // Save right after Add map: the new map is stored without the empty "New" placeholder, and the game reads every map.
+    [Fact]
+    public void SaveAfterAddMapStoresTheNewMapAndNoEmptyEntry()
+    {
+        string assets = CopyOfTheMaps(out string file);
+        string[] stored = Maps(file);
+        Harness.Start("Editor", assets: assets);
+        Harness.Wait(0.5f);
+        NewMapWithOneEquation(false);
+        Run("set Canvas/NameIF wx05", "set Canvas/LevelIF 2", "send Editor EditorMain.SaveEditorData");
+        string[] maps = Maps(file);
+        Assert.Equal(stored.Append(maps.Last()), maps);
+        Assert.StartsWith("wx05,1,1,2@", maps.Last());
+
+        Harness.Start("Main", assets: assets);
+        Harness.Wait(0.1f);
+        Assert.Equal(maps.Length, ((Dictionary<string, string>)Harness.Field(Harness.Script<Main>(), "fileData")).Count);
     }
 
     [Fact]
