@@ -194,9 +194,12 @@ public class PlayerData
 		string pdata;
 		if (GameObject.Find ("Script").GetComponent<Main> ().mode == Main.PlayMode.Endless) {
 			pdata = GameObject.Find ("Script").GetComponent<Main> ().GetSaveData ();
-			// This value means there is no real progress, so the last saved data is kept.
+			// This value means there is no real progress, so the last saved data is kept. The
+			// hints are taken together with the board, so they stay with it.
 			if (pdata=="default,0,0,0")
 				pdata = data;
+			else
+				pdTipsPool = new List<string> (GameObject.Find ("Script").GetComponent<Main> ().EM.tipsPool);
 		} else {
 			pdata = data;
 		}
@@ -204,8 +207,7 @@ public class PlayerData
 
 
 		string hintData = string.Empty;
-		// Requires a GameObject named Script with Main. An empty pool leaves this field empty.
-		pdTipsPool = GameObject.Find("Script").GetComponent<Main>().EM.tipsPool;
+		// An empty pool leaves this field empty.
 		if (pdTipsPool != null)
 		{
 			foreach (string hint in pdTipsPool)

@@ -142,6 +142,10 @@ public class EndlessTests
         string hint = Main.EM.tipsPool[0];
         string board = Main.GetSaveData();
         Engine.Quit();
+        // a relaunch that saves from the menu before going back to play keeps the board's hint
+        Harness.Start(data: data);
+        Harness.Wait(2);
+        Engine.Quit();
 
         Harness.Start(data: data);
         Harness.Wait(2);
