@@ -18,6 +18,8 @@ public class AdsManager : MonoBehaviour
 
     public void ShowBannerAds()
     {
+        // With ads removed (AD 0) no banner, no interstitial and no unasked ad is shown.
+        if (GameData.instance().pd.AD == 0) return;
         ExternalManager.ShowBanner();
     }
     public void HideBannerAds()
@@ -35,6 +37,7 @@ public class AdsManager : MonoBehaviour
     }
     public void ShowInterstitialAds()
     {
+        if (GameData.instance().pd.AD == 0) return;
         ExternalManager.ShowInterstitialAds();
     }
 
@@ -88,6 +91,8 @@ public class AdsManager : MonoBehaviour
         // by the bridge runs the callbacks of the most recent request only.
         this.rewardFun = rewardFun;
         this.cancelFun = cancelFun;
+        // An ad asked for in return for a reward still plays with ads removed.
+        if (rewardFun == null && GameData.instance().pd.AD == 0) return;
         UnityEngine.Debug.Log("robin播放广告");
         ExternalManager.ShowAd();
 

@@ -21,11 +21,11 @@ public class ShopSkinShareTests
     static int Count(string part) { return (Log.Length - Log.Replace(part, "").Length) / part.Length; }
 
     // A save (English chosen) resumed from the menu's Endless button.
-    static string Resume(int tips, int level, string board)
+    static string Resume(int tips, int level, string board, int ad = 1)
     {
         string data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(data);
-        File.WriteAllText(Path.Combine(data, "PlayerData.txt"), tips + "^" + level + "^1^" + board + "^^1^0^0,1,1,1\n");
+        File.WriteAllText(Path.Combine(data, "PlayerData.txt"), tips + "^" + level + "^" + ad + "^" + board + "^^1^0^0,1,1,1\n");
         File.WriteAllText(Path.Combine(data, "FileData.txt"), "1,0\n");
         Harness.Start(data: data, seed: 1);
         Harness.Wait(3);
@@ -141,6 +141,29 @@ public class ShopSkinShareTests
         Run("send Script GameUI.HidePromotionDialog");
         Harness.Wait(1.5f);
         Assert.False(UI.PromotionDialog.activeSelf);
+    }
+
+    // Ads removed (AD 0, as a five-board win or the purchase leaves it): a hint by ad still plays; shown level 5 brings
+    // no banner and no interstitial, and a long pause away no unasked ad.
+    [Fact]
+    public void RemovedAdsLeaveOnlyTheAdsAskedForInReturnForAReward()
+    {
+        Resume(0, 4, OneSwap, ad: 0);
+        Run("send Script GameUI.ShowTips");
+        Harness.Wait(1.5f);
+        Run("send Script GameUI.WatchAD");
+        Harness.Wait(1);
+        Assert.Equal(3, Pd.tips);
+        Run("send Script GameUI.CloseShop");
+        Harness.Wait(1.5f);
+        Harness.Tap(Tile(1, 1), 0.1f);
+        Harness.Tap(Tile(2, 1), 2.2f);
+        Assert.True(UI.GCBtn.gameObject.activeSelf);
+        Run("pause 50");
+        Harness.Wait(1);
+        Assert.DoesNotContain("ShowBanner()", Log);
+        Assert.DoesNotContain("ShowInterstitialAds()", Log);
+        Assert.Equal(1, Count("ShowAd()"));
     }
 
     [Fact]
