@@ -50,7 +50,26 @@ public class ExternalManager : MonoBehaviour
 			return;
 		}
 		Log("GetLanguage()");
+		// On a first launch (7: not chosen yet) the device's language becomes the saved one.
+		if (GameData.instance().pd.lanType == 7)
+		{
+			GameData.instance().pd.lanType = (int)DeviceLanguage();
+		}
 		Answer(0, "Script", "GetLanguage", null);
+	}
+
+	static LanguageData.LanType DeviceLanguage()
+	{
+		switch (Application.systemLanguage)
+		{
+			case SystemLanguage.ChineseSimplified: return LanguageData.LanType.Chinese;
+			case SystemLanguage.ChineseTraditional: return LanguageData.LanType.ChineseT;
+			case SystemLanguage.Japanese: return LanguageData.LanType.Japanese;
+			case SystemLanguage.Russian: return LanguageData.LanType.Russian;
+			case SystemLanguage.French: return LanguageData.LanType.French;
+			case SystemLanguage.Spanish: return LanguageData.LanType.Spaish;
+			default: return LanguageData.LanType.English;
+		}
 	}
 
 	public void HapticFeedback()

@@ -100,7 +100,7 @@ public class SceneTests
         GameObject label = Harness.Find("Canvas/SettingScene/Setting2/VolumeText");
         LeanLocalizedTextArgs args = label.GetComponent<LeanLocalizedTextArgs>();
         Example.Program.Execute("send Canvas/SettingScene/Setting2/Slider LeanSliderToArg.OnValueChanged 35");
-        Assert.Equal("Volume 35%", label.GetComponent<Text>().text);  // no language chosen: the fallback
+        Assert.Equal("Volume 35%", label.GetComponent<Text>().text);  // a first launch: the device's language (English here)
         Example.Program.Execute("send Script GameUI.ChoooseLanguage 5");
         Assert.Equal("Volume 35 %", label.GetComponent<Text>().text);
         args.SetArg(60f, -1);

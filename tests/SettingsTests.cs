@@ -146,6 +146,17 @@ public class SettingsTests
     }
 
     [Fact]
+    public void AFirstLaunchTakesTheDevicesLanguageAndSavesIt()
+    {
+        System.Globalization.CultureInfo.CurrentUICulture = new System.Globalization.CultureInfo("fr-FR");
+        string data = Harness.Start();
+        Harness.Wait(1);
+        Assert.Equal("Réglages", Title.text);
+        Assert.Contains("Post(\"Notez le jeu$", Harness.Log.ToString());
+        Assert.Equal("5,0", File(data, "FileData.txt"));
+    }
+
+    [Fact]
     public void SoundOffMutesEveryAudioSourceAndIsKeptByTheNextLaunch()
     {
         string data = Harness.Start();
@@ -157,12 +168,12 @@ public class SettingsTests
             Assert.Equal(7, audio.Length);
             Assert.All(audio, a => Assert.True(a.GetComponent<AudioSource>().mute));
             Assert.Equal("sound_off", Harness.Find("Canvas/SettingScene/Setting/SoundButton").GetComponent<Image>().sprite.name);
-            Assert.Equal("7,1", File(data, "FileData.txt"));
+            Assert.EndsWith(",1", File(data, "FileData.txt"));
             if (launch == 0) { Harness.Start(data: data); Harness.Wait(1); }
         }
         Run("send Script GameUI.MusicONOFF");
         Assert.All(GameObject.FindGameObjectsWithTag("Audio"), a => Assert.False(a.GetComponent<AudioSource>().mute));
         Assert.Equal("sound_on", Harness.Find("Canvas/SettingScene/Setting/SoundButton").GetComponent<Image>().sprite.name);
-        Assert.Equal("7,0", File(data, "FileData.txt"));
+        Assert.EndsWith(",0", File(data, "FileData.txt"));
     }
 }

@@ -55,6 +55,7 @@ namespace UnityEngine
 
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
     public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
+    public enum SystemLanguage { English = 10, French = 14, Japanese = 22, Russian = 30, Spanish = 34, ChineseSimplified = 40, ChineseTraditional = 41 }
 
     public static class Application
     {
@@ -65,6 +66,23 @@ namespace UnityEngine
         public static NetworkReachability internetReachability
         {
             get { return Engine.Online ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable; }
+        }
+        /// <summary>The machine's own culture (LC_ALL, LC_MESSAGES, LANG); English where unknown.</summary>
+        public static SystemLanguage systemLanguage
+        {
+            get
+            {
+                System.Globalization.CultureInfo c = System.Globalization.CultureInfo.CurrentUICulture;
+                switch (c.TwoLetterISOLanguageName)
+                {
+                    case "zh": return c.Name == "zh-Hant" || c.Parent.Name == "zh-Hant" ? SystemLanguage.ChineseTraditional : SystemLanguage.ChineseSimplified;
+                    case "fr": return SystemLanguage.French;
+                    case "ja": return SystemLanguage.Japanese;
+                    case "ru": return SystemLanguage.Russian;
+                    case "es": return SystemLanguage.Spanish;
+                    default: return SystemLanguage.English;
+                }
+            }
         }
         public static void LoadLevel(int index) { Engine.RequestLoad(index); }
         public static void LoadLevel(string name) { Engine.RequestLoad(Engine.SceneIndexOf(name)); }
