@@ -99,7 +99,7 @@ public class SceneTests
         Harness.Wait(0.5f);
         GameObject label = Harness.Find("Canvas/SettingScene/Setting2/VolumeText");
         LeanLocalizedTextArgs args = label.GetComponent<LeanLocalizedTextArgs>();
-        Example.Program.Execute("send Canvas/SettingScene/Setting2/Slider LeanSliderToArg.OnValueChanged 35");
+        Example.Program.Execute("set Canvas/SettingScene/Setting2/Slider 35");
         Assert.Equal("Volume 35%", label.GetComponent<Text>().text);  // a first launch: the device's language (English here)
         Example.Program.Execute("send Script GameUI.ChoooseLanguage 5");
         Assert.Equal("Volume 35 %", label.GetComponent<Text>().text);

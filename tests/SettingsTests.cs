@@ -148,12 +148,17 @@ public class SettingsTests
     [Fact]
     public void AFirstLaunchTakesTheDevicesLanguageAndSavesIt()
     {
+        System.Globalization.CultureInfo machine = System.Globalization.CultureInfo.CurrentUICulture;
         System.Globalization.CultureInfo.CurrentUICulture = new System.Globalization.CultureInfo("fr-FR");
-        string data = Harness.Start();
-        Harness.Wait(1);
-        Assert.Equal("Réglages", Title.text);
-        Assert.Contains("Post(\"Notez le jeu$", Harness.Log.ToString());
-        Assert.Equal("5,0", File(data, "FileData.txt"));
+        try
+        {
+            string data = Harness.Start();
+            Harness.Wait(1);
+            Assert.Equal("Réglages", Title.text);
+            Assert.Contains("Post(\"Notez le jeu$", Harness.Log.ToString());
+            Assert.Equal("5,0", File(data, "FileData.txt"));
+        }
+        finally { System.Globalization.CultureInfo.CurrentUICulture = machine; }
     }
 
     [Fact]
