@@ -9,7 +9,8 @@ namespace Example
     /// Layout: the world-space canvas holds three screens stacked vertically, which the camera
     /// moves between: the title menu at y 12.2 (canvas 1220), play at y 0 and the settings pages
     /// at y -12.3 (canvas -1230, three pages 650 apart side by side, moved by PageView). Dialogs
-    /// sit on the screen they open over and start inactive. Root objects are created in the
+    /// sit on the screen they open over and start inactive; the skin panel, opened from the menu
+    /// and from play, sits on a canvas on the camera. Root objects are created in the
     /// order their Awake/Start need one another: the camera, sounds and phrases first, the
     /// canvas (whose HelloWorld.Start must run before GameUI.Start shows the menu), and the
     /// "Script" object last.
@@ -329,7 +330,11 @@ namespace Example
         // ------------------------------------------------------------------ skin picker
         static void BuildSkins(GameObject canvas, UI ui)
         {
-            GameObject panel = B.Node("SkinPanel", canvas, 0, Play);
+            // On the camera, as a screen-space canvas is: seen and touched where the camera is,
+            // opened from the menu or from play.
+            GameObject screen = B.Node("Canvas", Camera.main.gameObject, 0, 0, 10);
+            screen.transform.localScale = canvas.transform.localScale;
+            GameObject panel = B.Node("SkinPanel", screen);
             B.Img("background", panel, 0, 0, "skin_panel");
             GameObject scroll = B.Node("scroll", panel, 0, 0);
             B.Img("LINE1", scroll, 0, 380, "line");

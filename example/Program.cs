@@ -21,6 +21,7 @@ namespace Example
     ///   tap PATH                   a mouse click at the object's screen point, then one frame
     ///   click X Y                  a mouse click at a screen point, then one frame
     ///   hold PATH                  a still (Stationary) touch at the object's screen point for one frame
+    ///                              (a point outside the screen touches nothing)
     ///   send PATH [Component.]METHOD [ARG]
     ///                              with a component: call that component's public method (a UI
     ///                              button's click); without: SendMessage to the object (a platform callback)
@@ -150,19 +151,19 @@ namespace Example
 
                 case "tap":
                     Need(w, 2);
-                    Engine.Click(ScreenPoint(Active(Rest(line, 1))));
+                    OffScreen(Engine.Click(ScreenPoint(Active(Rest(line, 1)))));
                     Frame();
                     return true;
 
                 case "click":
                     Need(w, 3);
-                    Engine.Click(new Vector2(Float(w[1]), Float(w[2])));
+                    OffScreen(Engine.Click(new Vector2(Float(w[1]), Float(w[2]))));
                     Frame();
                     return true;
 
                 case "hold":
                     Need(w, 2);
-                    Engine.Hold(ScreenPoint(Active(Rest(line, 1))));
+                    OffScreen(Engine.Hold(ScreenPoint(Active(Rest(line, 1)))));
                     Frame();
                     return true;
 
@@ -247,6 +248,14 @@ namespace Example
             for (int i = 0; i < frames && !Engine.QuitRequested; i++)
             {
                 Engine.Step();
+            }
+        }
+
+        static void OffScreen(bool touched)
+        {
+            if (!touched)
+            {
+                Console.WriteLine("(outside the screen: nothing touched)");
             }
         }
 

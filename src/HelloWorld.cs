@@ -14,6 +14,7 @@ public class HelloWorld : MonoBehaviour {
 	public Button EndlessBtn, AdvertBtn, TimeBtn, SkinBtn;
 	private bool isTap;  
 	private bool isMenu;
+	private Vector3 skinBtnPos;
     // Use this for initialization
     void Start () 
 	{ 
@@ -34,6 +35,7 @@ public class HelloWorld : MonoBehaviour {
 		AdvertBtn.gameObject.SetActive (false);
 		TimeBtn.gameObject.SetActive (false);
 		SkinBtn.gameObject.SetActive (false);
+		skinBtnPos = SkinBtn.transform.localPosition;
 
 		// Starting in None is what lets the Goto* methods accept the first tap or button.
 		GameObject.Find ("Script").GetComponent<Main> ().mode = Main.PlayMode.None;
@@ -123,13 +125,14 @@ public class HelloWorld : MonoBehaviour {
 		EndlessBtn.gameObject.SetActive (true);
 		TimeBtn.gameObject.SetActive (true);
 		SkinBtn.gameObject.SetActive (true);
+		SkinBtn.transform.localPosition = skinBtnPos;
 
 		if (GameData.instance ().isiPhoneX ()) {
 			Debug.Log ("alex 在iphonex 里面");
 			SkinBtn.transform.localPosition = new Vector3 (-220, -475, 0);
 		}
-		// The 40-unit lift applies on every call, so repeated ShowMenu calls keep moving the
-		// button up unless the iPhone X branch resets it first.
+		// The 40-unit lift is taken from the button's starting place (or the iPhone X one), so
+		// repeated ShowMenu calls leave the button where it is.
 		SkinBtn.transform.localPosition = SkinBtn.transform.localPosition + new Vector3(0,40.0f,0);
 
 		// iPad uses an absolute position and overrides both adjustments above.

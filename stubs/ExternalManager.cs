@@ -108,7 +108,8 @@ public class ExternalManager : MonoBehaviour
 	// ---- ads
 
 	/// <summary>
-	/// A rewarded ad plays (sound muted) and reports success.
+	/// A rewarded ad plays (sound muted) and reports success; offline there is none to play, and
+	/// it reports failure.
 	/// </summary>
 	public static void ShowAd()
 	{
@@ -143,6 +144,11 @@ public class ExternalManager : MonoBehaviour
 	IEnumerator PlayRewardedAd()
 	{
 		yield return null;
+		if (Application.internetReachability == NetworkReachability.NotReachable)
+		{
+			Send("Script", "IncentivizeAdsFailedCallBack", "");
+			yield break;
+		}
 		Send("Script", "AdsMute", null);
 		Send("Script", "IncentivizeAdsSuccessCallBack", "");
 		Send("Script", "ResumeAdsMute", null);

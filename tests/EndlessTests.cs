@@ -51,7 +51,7 @@ public class EndlessTests
         }
     }
 
-    // A first launch: the intro, a click, the tutorial solved, the next level built.
+    // A first launch: the intro, a click, the tutorial solved, the next level built and in place.
     public static string StartPastTheTutorial(int seed)
     {
         string data = Harness.Start(seed: seed);
@@ -60,6 +60,7 @@ public class EndlessTests
         Harness.Wait(2);
         TapMarkedPairs();
         NextLevel();
+        Harness.Wait(1); // the board is still sliding in from the right, partly off the screen
         return data;
     }
 

@@ -20,8 +20,8 @@ public class ShopSkinShareTests
     static string[] Saved(string data) { return File.ReadAllLines(Path.Combine(data, "PlayerData.txt"))[0].Split('^'); }
     static int Count(string part) { return (Log.Length - Log.Replace(part, "").Length) / part.Length; }
 
-    // A save (English chosen) resumed from the menu's Endless button.
-    static string Resume(int tips, int level, string board)
+    // A save (English chosen) resumed from the menu's Endless button (or left at the menu).
+    static string Resume(int tips, int level, string board, bool play = true)
     {
         string data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(data);
@@ -29,6 +29,7 @@ public class ShopSkinShareTests
         File.WriteAllText(Path.Combine(data, "FileData.txt"), "1,0\n");
         Harness.Start(data: data, seed: 1);
         Harness.Wait(3);
+        if (!play) return data;
         Run("send Canvas/HellowWorld HelloWorld.GoToEndlessMode");
         Harness.Wait(2);
         return data;
@@ -146,6 +147,49 @@ public class ShopSkinShareTests
         Assert.Equal(1, Count("ShowAd()"));
         Assert.Equal(0, Pd.skinID);
         Assert.Null(GameObject.Find("EqualVisual0/ValueSp/BG/windmill"));
+    }
+
+    [Fact]
+    public void TheSkinPanelOpenedFromTheMenuIsOnTheScreenAndTouchedThere()
+    {
+        Resume(4, 2, Shuffled, play: false);
+        Run("send Script GameUI.ShowSkin");
+        Harness.Wait(1.5f);
+        Assert.InRange(Camera.main.WorldToScreenPoint(Harness.Find("Canvas/SkinPanel/scroll/SkinStyle_4").transform.position).y, 0, Screen.height);
+        Run("hold Canvas/SkinPanel/scroll/SkinStyle_4");
+        Harness.Wait(2);
+        Assert.Equal(3, Pd.skinID);
+    }
+
+    [Fact]
+    public void OfflineTheAdForALockedSkinFailsAndUnlocksNothing()
+    {
+        Resume(4, 2, Shuffled);
+        Run("net off");
+        Run("send Script GameUI.ShowSkin");
+        Harness.Wait(1.5f);
+        Run("hold Canvas/SkinPanel/scroll/SkinStyle_2");
+        Harness.Wait(2);
+        Assert.Contains("IncentivizeAdsFailedCallBack", Log);
+        Assert.True(UI.SkinPanel.activeSelf);
+        Assert.Equal(new[] { 0, 1 }, new[] { Pd.skinID, Pd.skinlock[1] });
+    }
+
+    [Fact]
+    public void TheMenusSkinButtonStaysPutOverReturnsToTheMenu()
+    {
+        Resume(4, 2, Shuffled, play: false);
+        Transform button = Harness.Find("Canvas/HellowWorld/SkinBtn").transform;
+        Vector3 first = button.localPosition;
+        for (int i = 0; i < 3; i++)
+        {
+            Run("send Canvas/HellowWorld HelloWorld.GoToEndlessMode");
+            Harness.Wait(2);
+            Run("key escape");
+            Harness.Wait(2);
+        }
+        Assert.Equal(new Vector3(0, -440, 0), first);
+        Assert.Equal(first, button.localPosition);
     }
 
     [Fact]

@@ -60,9 +60,11 @@ namespace UnityEngine
             return go;
         }
 
-        // Input the player feeds; each applies to the next frame only.
-        public static void Click(Vector2 p) { Input.next = new Touch { position = p, phase = TouchPhase.Began }; Input.nextMouse = true; }
-        public static void Hold(Vector2 p) { Input.next = new Touch { position = p, phase = TouchPhase.Stationary }; }
+        // Input the player feeds; each applies to the next frame only. A point outside the screen
+        // touches nothing: false.
+        public static bool Click(Vector2 p) { if (!OnScreen(p)) return false; Input.next = new Touch { position = p, phase = TouchPhase.Began }; Input.nextMouse = true; return true; }
+        public static bool Hold(Vector2 p) { if (!OnScreen(p)) return false; Input.next = new Touch { position = p, phase = TouchPhase.Stationary }; return true; }
+        static bool OnScreen(Vector2 p) { return p.x >= 0 && p.y >= 0 && p.x < Screen.width && p.y < Screen.height; }
         public static void KeyDown(KeyCode key) { Input.nextKeys.Add(key); }
 
         public static void Focus(bool focus) { Broadcast("OnApplicationFocus", focus); }
