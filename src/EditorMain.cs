@@ -188,9 +188,11 @@ public class EditorMain : MonoBehaviour {
 		Clean ();
 		nameIF.text = "New";
 		levelIF.text = string.Empty;
-		// A second AddMap throws while a "New" entry still exists.
-		dictionary.Add ("New", string.Empty);
-		dataDropDown.AddOptions (new List<string> () { "New" });
+		// A second AddMap before the new map is saved starts that one over (it stays the last entry).
+		if (!dictionary.ContainsKey ("New")) {
+			dictionary.Add ("New", string.Empty);
+			dataDropDown.AddOptions (new List<string> () { "New" });
+		}
 		dataDropDown.value = dataDropDown.options.Count-1;
 		ShowEditorData ();
 	}
@@ -214,9 +216,13 @@ public class EditorMain : MonoBehaviour {
 		string data=EV_Stage.GetComponent<StageSet> ().SerializeMap (nameIF.text);
 		string[] d = data.Split ('@');
 		string name = d[0];
-		// If nameIF differs from the selected name, this adds a second entry instead of replacing
-		// the first.
-		dictionary [name] = data;
+		// The shown map takes the place of the selected entry, under its name now; with no entry
+		// left (the last map deleted) nothing is put back.
+		if (dataDropDown.options.Count > 0) {
+			dictionary.Remove (dataDropDown.options [dataDropDown.value].text);
+			dataDropDown.options [dataDropDown.value].text = name;
+			dictionary [name] = data;
+		}
 		print ("save:" + name);
 		string alldata = string.Empty;
 		Dictionary<string,string>.KeyCollection keys=dictionary.Keys;
@@ -229,12 +235,16 @@ public class EditorMain : MonoBehaviour {
 			// Maps are joined with ';', so map data must not contain ';'.
 			alldata = alldata + v + ';';	
 		}
-		alldata=alldata.Substring (0, alldata.Length - 1);
+		// With no map left the store holds the sentinel that its readers take for "nothing saved".
+		alldata = alldata == string.Empty ? "Data is EMPTY" : alldata.Substring (0, alldata.Length - 1);
 		GameData.instance ().SaveEditorData (alldata);
 	}
 
 	public void ShowEditorData()
 	{
+		// With no map (none saved yet, or the last one deleted) there is nothing to show.
+		if (dataDropDown.options.Count == 0)
+			return;
 		string key=dataDropDown.options[dataDropDown.value].text;
 
 		string data;

@@ -142,7 +142,8 @@ public class GameData
 		StreamWriter sw;
 		FileInfo t = new FileInfo(Application.dataPath + "/" + "Resources/" + "EditorData.txt");
 		sw = t.CreateText();
-		sw.WriteLine(data);
+		// Written as it is, with no line end, so that the empty store reads back as "Data is EMPTY".
+		sw.Write(data);
 		sw.Close();
 		sw.Dispose();
 	}

@@ -89,7 +89,8 @@ public class EditorTests
         Assert.Equal(zz02, ((Dictionary<string, string>)Harness.Field(Harness.Script<Main>(), "fileData"))["zz02,2,1,1"].Trim());
     }
 
-    // Save right after Add map: the new map is stored without the empty "New" placeholder, and the game reads every map.
+    // Save right after Add map (pressed twice): the new map is stored without the empty "New" placeholder; saved
+    // again under another name, it takes its own place; the game reads every map.
     [Fact]
     public void SaveAfterAddMapStoresTheNewMapAndNoEmptyEntry()
     {
@@ -97,15 +98,44 @@ public class EditorTests
         string[] stored = Maps(file);
         Harness.Start("Editor", assets: assets);
         Harness.Wait(0.5f);
+        Run("send Editor EditorMain.AddMap");
         NewMapWithOneEquation(false);
         Run("set Canvas/NameIF wx05", "set Canvas/LevelIF 2", "send Editor EditorMain.SaveEditorData");
         string[] maps = Maps(file);
         Assert.Equal(stored.Append(maps.Last()), maps);
         Assert.StartsWith("wx05,1,1,2@", maps.Last());
+        Run("set Canvas/NameIF wx06", "send Editor EditorMain.SaveEditorData");
+        maps = Maps(file);
+        Assert.Equal(stored.Append(maps.Last()), maps);
+        Assert.StartsWith("wx06,1,1,2@", maps.Last());
+        Assert.DoesNotContain("Exception", Harness.Log.ToString());
 
         Harness.Start("Main", assets: assets);
         Harness.Wait(0.1f);
         Assert.Equal(maps.Length, ((Dictionary<string, string>)Harness.Field(Harness.Script<Main>(), "fileData")).Count);
+    }
+
+    // The last map deleted leaves the store empty; the editor opens on it, and its next map is read by the game.
+    [Fact]
+    public void DeletingTheLastMapLeavesAnEmptyStoreThatTheEditorOpens()
+    {
+        string assets = CopyOfTheMaps(out string file);
+        File.WriteAllText(file, Maps(file)[0]);
+        Harness.Start("Editor", assets: assets);
+        Harness.Wait(0.5f);
+        Run("send Editor EditorMain.DeleteMap");
+        Assert.Equal("Data is EMPTY", File.ReadAllText(file));
+        Assert.DoesNotContain("Exception", Harness.Log.ToString());
+
+        Harness.Start("Editor", assets: assets);
+        Harness.Wait(0.5f);
+        Assert.DoesNotContain("Exception", Harness.Log.ToString());
+        NewMapWithOneEquation(false);
+        Run("set Canvas/NameIF wx05", "set Canvas/LevelIF 2", "send Editor EditorMain.SaveEditorData");
+        Assert.StartsWith("wx05,1,1,2@", Maps(file).Single());
+        Harness.Start("Main", assets: assets);
+        Harness.Wait(0.1f);
+        Assert.Single((Dictionary<string, string>)Harness.Field(Harness.Script<Main>(), "fileData"));
     }
 
     [Fact]
