@@ -354,8 +354,12 @@ public class EqualVisual : MonoBehaviour
                 transform.FindChild("dot").localScale = new Vector3(3.5f, 1f, 0);
             }
             // mystyle is deferred here so the colours switch after the dot squash has begun, while
-            // the false branch below recolours at once.
-            Invoke("mystyle",0.25f);
+            // the false branch below and an instant relayout recolour at once.
+            if(layoutAnimationTime == 0){
+                mystyle();
+            }else{
+                Invoke("mystyle",0.25f);
+            }
         }else{
             
             if(previousEqual!=data.isEqual()){
@@ -808,8 +812,7 @@ public class EqualVisual : MonoBehaviour
 
     public void ChangeSkin(){
         // A skin change relayouts without animation. The timing factor goes back to 1 right after,
-        // so only this one Layout call is instant, although the deferred mystyle still reads the
-        // value when it runs.
+        // so only this one Layout call is instant; its mystyle runs within it, not deferred.
         layoutAnimationTime = 0;
         Layout();
         layoutAnimationTime = 1;

@@ -23,7 +23,7 @@ public class GameObjectShadow : MonoBehaviour {
 
 		shadow.transform.parent =  gameObject.transform;
 		shadow.transform.localPosition = position;
-		shadow.transform.localRotation = gameObject.transform.localRotation;
+		shadow.transform.localRotation = Quaternion.identity;
 		if (shadow.GetComponent<SpriteRenderer> ()==null) {
 			shadow.AddComponent<SpriteRenderer> ();
 		}

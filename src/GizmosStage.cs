@@ -59,6 +59,11 @@ public class GizmosStage : MonoBehaviour
         }
     }
 
+    private void OnDestroy ()
+    {
+        Destroy ( lineMaterial );
+    }
+
 
     public void OnRenderObject ()
     {

@@ -55,26 +55,26 @@ public class NumberTool : MonoBehaviour {
 		while(f > 0)
 		{
 			GameObject go = null;
-			if(parent.Find("index" + f.ToString()) )
+			if(parent.Find("index" + labelTag.ToString()) )
 			{
-				go = parent.Find("index" + f.ToString()).gameObject;
+				go = parent.Find("index" + labelTag.ToString()).gameObject;
 			}
 
 			if( go == null)
 			{
 				go = new GameObject();
-				go.name = "index" + f.ToString();
+				go.name = "index" + labelTag.ToString();
 				go.AddComponent<SpriteRenderer>();
 				go.transform.localScale = new Vector3(SCALE,SCALE,1);
 				go.GetComponent<SpriteRenderer>().sprite = spr[0];
 				go.GetComponent<SpriteRenderer>().color = new Color(1,1,1,ALPHA);
 				go.transform.parent = parent;
-				go.transform.localPosition = new Vector3(-1*labelTag*DIST + position.x,position.y,position.z);
 			}
 
 			if( labelTag <= s.Length-1)
 			{
-				string c = (s.Substring(f-1,1));
+				string c = (s.Substring(s.Length-1-labelTag,1));
+				go.transform.localPosition = new Vector3(-1*labelTag*DIST + position.x,position.y,position.z);
 				go.GetComponent<SpriteRenderer>().sprite = spr[int.Parse(c)];
 			}else{
 				Destroy(go);

@@ -136,7 +136,7 @@ public class PageView : MonoBehaviour {
 		{
 			if(!isDrag){
 				if (aa != 0) {
-					Content.transform.localPosition = new Vector3(Content.transform.localPosition.x,Content.transform.localPosition.y + aa,-10);
+					Content.transform.localPosition = new Vector3(Content.transform.localPosition.x + (isXAxis ? aa : 0),Content.transform.localPosition.y + (isXAxis ? 0 : aa),-10);
 					aa *= 0.9f;
 					if (Mathf.Abs(aa) < 0.001f) {
 						aa = 0;
@@ -208,9 +208,9 @@ public class PageView : MonoBehaviour {
 			
 			if(Index == i)
 			{
-				view.GetComponent<UnityEngine.UI.Image>().sprite = UnityEngine.Sprite.Create(Dot.texture,Dot.rect,Dot.pivot);
+				view.GetComponent<UnityEngine.UI.Image>().sprite = Dot;
 			}else{
-				view.GetComponent<UnityEngine.UI.Image>().sprite = UnityEngine.Sprite.Create(Circle.texture,Circle.rect,Circle.pivot);
+				view.GetComponent<UnityEngine.UI.Image>().sprite = Circle;
 			}
 			
 			

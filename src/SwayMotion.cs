@@ -34,6 +34,6 @@ public class SwayMotion : MonoBehaviour
 
     void OnDisable()
     {
-        transform.DOPause();
+        transform.DOKill();
     }
 }

@@ -91,6 +91,14 @@ namespace DG.Tweening
             foreach (Tween t in tweens) if (ReferenceEquals(t.target, target) && !t.paused) { t.paused = true; n++; }
             return n;
         }
+
+        // Kills the tweens of target; returns how many.
+        public static int Kill(object target)
+        {
+            int n = 0;
+            foreach (Tween t in tweens) if (ReferenceEquals(t.target, target) && !t.killed) { t.killed = true; n++; }
+            return n;
+        }
     }
 
     public static class TweenSettingsExtensions
@@ -174,6 +182,7 @@ namespace DG.Tweening
         }
 
         public static int DOPause(this Transform t) { return DOTween.Pause(t); }
+        public static int DOKill(this Transform t) { return DOTween.Kill(t); }
 
         public static Tweener DOColor(this Graphic g, Color endValue, float duration)
         {

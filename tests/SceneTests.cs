@@ -60,6 +60,17 @@ public class SceneTests
         Assert.Equal(0f, tool.parent.FindChild("index0").localPosition.x, 4);
         Assert.True(tool.parent.FindChild("index1") == null && tool.parent.FindChild("index2") == null);
 
+        NumberTool right = bar.transform.FindChild("next").GetComponent<NumberTool>();  // right-aligned: the units stay put
+        right.setDynamicNumberOnRight(5);
+        right.setDynamicNumberOnRight(12);
+        Assert.Equal(-right.DIST, right.parent.FindChild("index1").localPosition.x, 4);
+        right.setDynamicNumberOnRight(345);
+        right.setDynamicNumberOnRight(67);
+        Engine.Step();
+        Assert.Same(right.spr[7], right.parent.FindChild("index0").GetComponent<SpriteRenderer>().sprite);
+        Assert.Same(right.spr[6], right.parent.FindChild("index1").GetComponent<SpriteRenderer>().sprite);
+        Assert.True(right.parent.FindChild("index2") == null);
+
         tool.PopNumber(42, new Vector2(1, 2));
         GameObject pop = GameObject.Find("number1");
         Assert.Equal(2, pop.transform.childCount);
@@ -67,6 +78,29 @@ public class SceneTests
         Assert.Same(tool.spr2[2], pop.transform.GetChild(1).GetComponent<SpriteRenderer>().sprite);
         Harness.Wait(0.8f);
         Assert.True(pop == null);
+    }
+
+    [Fact]
+    public void ShadowTurnsOnceWithItsObject()
+    {
+        Harness.Start();
+        GameObject finger = Harness.Find("NiebieFinger");
+        finger.transform.rotation = Quaternion.Euler(0, 0, 30);
+        finger.GetComponent<GameObjectShadow>().Refresh();
+        Assert.Equal(30f, finger.transform.FindChild("shadow").eulerAngles.z, 3);
+    }
+
+    [Fact]
+    public void FreeHorizontalFlingGlidesAlongXOnly()
+    {
+        Harness.Start();
+        PageView pv = GameObject.Find("FingerGestures").GetComponent<PageView>();
+        pv.isPage = false;
+        pv.Content = new GameObject("List");
+        pv.SendMessage("OnDrag", new DragGesture(ContinuousGesturePhase.Ended, new Vector2(20, 0), new Vector2(20, 0)));
+        Harness.Wait(1);
+        Assert.Equal(0f, pv.Content.transform.localPosition.y, 4);
+        Assert.True(pv.Content.transform.localPosition.x > 100);
     }
 
     [Fact]
