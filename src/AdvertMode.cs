@@ -95,7 +95,7 @@ public class AdvertMode : MonoBehaviour {
         {
             p_time = Time.realtimeSinceStartup;
         }
-        else
+        else if (isStartChallenge)
         {
             float offset = Time.realtimeSinceStartup-p_time;
             time -= offset;

@@ -252,7 +252,8 @@ public class PlayerData
 
 		pdTipsPool = new List<string>();
 		string hintData = data1[4];
-		string[] hints = hintData.Split(',');
+		// An empty field holds no hint.
+		string[] hints = hintData.Split(new char[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries);
 		for (int i = 0; i < hints.Length; i++)
 		{
 			pdTipsPool.Add(hints[i]);

@@ -44,6 +44,7 @@ public class Main : MonoBehaviour {
 
     GameObject chooseGO;
     GameObject chooseGOB;
+    bool isStillTouch;                              // 上一帧是否静止触摸
 
     /// <summary>
     /// 开始完成全局数据准备
@@ -106,7 +107,7 @@ public class Main : MonoBehaviour {
             string[] compartData = GameData.instance().pd.data.Split('@');
             // The first 8 characters of the saved header are skipped. The rest is compared with
             // each difficulty entry minus its trailing ",x" flag, which restores previousDifficult
-            // for the resumed level.
+            // and the link level for the resumed level.
             string dataKey = compartData[0].Substring(8);
             foreach (KeyValuePair<int, string> pair in difficultConfigDictionary)
             {
@@ -114,6 +115,7 @@ public class Main : MonoBehaviour {
                 if (dataKey == pair.Value.Substring(0, pair.Value.Length - 2))
                 {
                     previousDifficult = pair.Key;
+                    LinkLevel = int.Parse(pair.Value.Split(',')[2]);
                 }
             }
             ParseAndRegisterData(compartData[1]);
@@ -598,9 +600,12 @@ public class Main : MonoBehaviour {
         else
         {
             //皮肤选择界面的监听接口
+            // A finger held still answers once, on its first still frame, not on every frame after.
+            bool wasStillTouch = isStillTouch;
+            isStillTouch = Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Stationary;
             if (Input.touchCount > 0)
             {
-                if (Input.GetTouch(0).phase == TouchPhase.Stationary)
+                if (Input.GetTouch(0).phase == TouchPhase.Stationary && !wasStillTouch)
                 {
                     RaycastHit2D hit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
                     if (hit.collider != null)
@@ -773,12 +778,11 @@ public class Main : MonoBehaviour {
         }
     }
 
-    void OnApplicationFocus()
+    void OnApplicationFocus(bool focusStatus)
     {
         UnityEngine.Debug.Log("获得焦点：" + focusCount);
-        // Focus events are taken to alternate between losing and regaining focus. Even counts
-        // store the time, and odd counts measure the time away.
-        if (focusCount % 2 == 0)
+        // A loss of focus stores the time, and the next gain measures the time away.
+        if (!focusStatus)
         {
             //存下被挂起第一次的时间,这次唤醒后
             PlayerPrefs.SetInt("FirstFocus", (int)GetTimeStamp(true));

@@ -450,9 +450,8 @@ public class StageSet : MonoBehaviour {
 		ev.GetComponent<EqualVisual> ().SetDirection (di);
 		for (int i = 0; i < visualPool.Count - 1; i++) {
 			GameObject tembv = visualPool [i];
-			// The far end is taken at the new equation's last index, not at each pooled equation's
-			// own length.
-			Vector2 cp = tembv.GetComponent<EqualVisual>().GetElementMapXY(ev.GetComponent<EqualVisual>().GetData().Length - 1);
+			// The far end is taken at each pooled equation's own last index.
+			Vector2 cp = tembv.GetComponent<EqualVisual>().GetElementMapXY(tembv.GetComponent<EqualVisual>().GetData().Length - 1);
 			Vector2 rp = tembv.GetComponent<EqualVisual> ().Point;
 			minx = Mathf.Min (minx,Mathf.Min ((int)cp.x, (int)rp.x));
 			maxx = Mathf.Max (maxx,Mathf.Max ((int)cp.x, (int)rp.x));
@@ -910,7 +909,8 @@ public class StageSet : MonoBehaviour {
 			box.transform.localPosition = new Vector3 (box.transform.localPosition.x, (6.25f - aimy) * 0.8f, 0f);
 			if (GameObject.Find ("Script").GetComponent<Main> ().mode == Main.PlayMode.Advert
 			    || GameObject.Find ("Script").GetComponent<Main> ().mode == Main.PlayMode.Time) {
-				iTween.MoveTo (oldBox, iTween.Hash ("x", -10f, "islocal", true, "time", 1f, "easetype", iTween.EaseType.easeInSine, "delay", 0.5f));
+				if (oldBox != null)
+					iTween.MoveTo (oldBox, iTween.Hash ("x", -10f, "islocal", true, "time", 1f, "easetype", iTween.EaseType.easeInSine, "delay", 0.5f));
 				iTween.MoveTo (box, iTween.Hash ("x", (3.5f - aimx) * 0.8f, "islocal", true, "time", 1f, "easetype", iTween.EaseType.easeInSine, "delay", 0.5f));
 			} else {
 				iTween.MoveTo (box, iTween.Hash ("x", (3.5f - aimx) * 0.8f, "islocal", true, "time", 1.5f, "easetype", iTween.EaseType.easeInSine, "delay", 0.5f));
@@ -976,9 +976,9 @@ public class StageSet : MonoBehaviour {
 		EqualData ed = ev.GetComponent<EqualVisual>().GetData();
 		int elIndex = Random.Range (0, ev.GetComponent<EqualVisual>().GetData().Length);
 		EqualElementsData eIndex = ed.GetElementsDataByIndex (elIndex);
-		// This redraws until neither element comes from the other's equation. It never ends if the
-		// pool holds a single equation.
-		while (eIndex.ParentID == data.ID || elementData.ParentID == ed.ID) {
+		// This redraws until neither element comes from the other's equation; a pool of a single
+		// equation has no other, so its element is swapped within it.
+		while (visualPool.Count > 1 && (eIndex.ParentID == data.ID || elementData.ParentID == ed.ID)) {
 			tem = Random.Range (0, visualPool.Count);
 			ev = visualPool [tem];
 			ed = ev.GetComponent<EqualVisual>().GetData();

@@ -90,7 +90,7 @@ public class TimeMode : MonoBehaviour {
 		
 		if (pauseStatus) {
 			p_time = Time.realtimeSinceStartup;
-		} else {
+		} else if (isStartChallenge) {
 			float t = Time.realtimeSinceStartup - p_time;
 			time -= t;
 		}

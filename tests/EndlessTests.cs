@@ -137,6 +137,8 @@ public class EndlessTests
         string data = StartPastTheTutorial(5);
         Solve();
         NextLevel();
+        Solve();
+        NextLevel();  // level 3, whose link level is -1
         Example.Program.Execute("send Script GameUI.ShowTips");
         Harness.Wait(4);
         Assert.Single(Main.EM.tipsPool);
@@ -148,6 +150,7 @@ public class EndlessTests
         Harness.Wait(2);
         Engine.Quit();
 
+        Main.LinkLevel = 0;  // as in a new process
         Harness.Start(data: data);
         Harness.Wait(2);
         Assert.True(Harness.Find("Canvas/HellowWorld/EndlessBtn").activeSelf);
