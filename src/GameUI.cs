@@ -1104,11 +1104,11 @@ public class GameUI : MonoBehaviour
         // Skin ids are 0-based here but the panel slots are 1-based, so id 0 selects slot
         // "SkinStyle_1".
         GameObject.Find("EV_Stage").GetComponent<StageSet>().ChangeSkin(skinid);
+        GameData.instance().pd.skinlock[skinid] = 0;
         ChooseSkin(skinid + 1);
         HideSkin();
         GameObject.Find("Audio/button_2").GetComponent<AudioSource>().Play();
         // The unlock is saved right away so a later crash does not lose the reward.
-        GameData.instance().pd.skinlock[skinid] = 0;
         GameData.instance().savePlayerData();
     }
     void WatchADForSkinFail()
@@ -1357,7 +1357,8 @@ public class GameUI : MonoBehaviour
         string path = Application.persistentDataPath + "/screenshot.png";
         System.IO.File.WriteAllBytes(path, bytes);
         // The texture is kept so ShowShootting can build a preview sprite from it; its size must
-        // equal the screen size used there.
+        // equal the screen size used there. The previous capture's texture is destroyed.
+        Destroy(shoottingTexture);
         shoottingTexture = tex;
 
         Debug.Log("dev :截图2");
@@ -1950,8 +1951,12 @@ public class GameUI : MonoBehaviour
 
     private void GetPromotionADReward()
     {
-        // The promotion advert gives 5 hints, more than the shop's 3.
-        GameData.instance().pd.tips = GameData.instance().pd.tips + 5;
+        // The promotion advert gives 5 hints, more than the shop's 3; an unlimited count of 999 is
+        // kept as it is.
+        if (GameData.instance().pd.tips != 999)
+        {
+            GameData.instance().pd.tips = GameData.instance().pd.tips + 5;
+        }
         GameObject GetBtn = PromotionDialog.transform.FindChild("GetBtn").gameObject;
         GetBtn.gameObject.SetActive(true);
         GetBtn.gameObject.transform.localScale = Vector3.zero;

@@ -150,7 +150,7 @@ public class HelloWorld : MonoBehaviour {
 		if (GameObject.Find("Script").GetComponent<Main>().mode == Main.PlayMode.None)
 		{
 			GameObject.Find ("Audio/button_2").GetComponent<AudioSource> ().Play ();
-			iTween.MoveTo(Camera.main.gameObject, iTween.Hash("position", new Vector3(0,0,-10),"time", 1f,"ease",Ease.InBack));
+			iTween.MoveTo(Camera.main.gameObject, iTween.Hash("position", new Vector3(0,0,-10),"time", 1f,"easetype",iTween.EaseType.easeInBack));
 			GameObject.Find("Script").GetComponent<Main>().mode = Main.PlayMode.Endless;
 			GameObject.Find("Script").GetComponent<Main>().CleanBoard();
 			GameObject.Find("Script").GetComponent<Main>().GoOnPlayerData();

@@ -142,6 +142,13 @@ public class ShopSkinShareTests
         Run("send Script GameUI.HidePromotionDialog");
         Harness.Wait(1.5f);
         Assert.False(UI.PromotionDialog.activeSelf);
+        // Unlimited hints (999) stay unlimited after the promotion's ad.
+        Resume(999, 7, OneSwap);
+        Harness.Tap(Tile(1, 1), 0.1f);
+        Harness.Tap(Tile(2, 1), 2.2f);
+        Run("send Script GameUI.PromotionWatchAD");
+        Harness.Wait(1);
+        Assert.Equal(999, Pd.tips);
     }
 
     // Ads removed (AD 0, as a five-board win or the purchase leaves it): a hint by ad still plays; shown level 5 brings
@@ -164,6 +171,22 @@ public class ShopSkinShareTests
         Harness.Wait(1);
         Assert.DoesNotContain("ShowBanner()", Log);
         Assert.DoesNotContain("ShowInterstitialAds()", Log);
+        Assert.Equal(1, Count("ShowAd()"));
+    }
+
+    // Focus: a leave after a long play brings no ad (the launch's gain of focus is not a return); a return after more
+    // than 45 s away brings one. The stored time is moved back in place of waiting.
+    [Fact]
+    public void AnAdFollowsALongAbsenceNotALongPlay()
+    {
+        Resume(4, 2, Shuffled);
+        int now = (int)Harness.Script<Main>().GetTimeStamp(true);
+        Run("focus on");
+        PlayerPrefs.SetInt("FirstFocus", now - 100);
+        Run("focus off");
+        Assert.Equal(0, Count("ShowAd()"));
+        PlayerPrefs.SetInt("FirstFocus", now - 100);
+        Run("focus on");
         Assert.Equal(1, Count("ShowAd()"));
     }
 
@@ -210,7 +233,9 @@ public class ShopSkinShareTests
         Run("send Script GameUI.ShowSkin");
         Harness.Wait(1.5f);
         Run("hold Canvas/SkinPanel/scroll/SkinStyle_2");
+        Run("hold Canvas/SkinPanel/scroll/SkinStyle_2");  // the finger still there a frame later
         Harness.Wait(2);
+        Assert.Equal(1, Count("ShowAd()"));
         Assert.Contains("IncentivizeAdsFailedCallBack", Log);
         Assert.True(UI.SkinPanel.activeSelf);
         Assert.Equal(new[] { 0, 1 }, new[] { Pd.skinID, Pd.skinlock[1] });
