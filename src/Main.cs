@@ -30,11 +30,11 @@ public class Main : MonoBehaviour {
     public PlayMode mode = PlayMode.None;           // 现在的模式
     int buildLevel;                                 // 当前生成关卡
     int previousDifficult;                          // 上次选择难度
-    int randomThere;                                // 判定为3的数量
+    int randomThree;                                // 判定为3的数量
     public static int LinkLevel;                    // 实际连接数
     public static int NumEqual = 4;                 // 算式数量
     public static int Four;                         // 判定为4的数量
-    public static int There = 1;                    // 判定为3的数量
+    public static int Three = 1;                    // 判定为3的数量
     bool isNew = true;                              // 是否新生成
     int aboveTwoNum;
 
@@ -56,11 +56,9 @@ public class Main : MonoBehaviour {
         // non-zero for a map loaded from file data.
         string[] allConfigMetadata = configMetadata.Split('/');
         int id = 0;
-        foreach (string ash in allConfigMetadata)
+        foreach (string entry in allConfigMetadata)
         {
-            int _id = id;
-            string _ash = ash;
-            difficultConfigDictionary.Add(_id, _ash);
+            difficultConfigDictionary.Add(id, entry);
             id++;
         }
 
@@ -309,7 +307,7 @@ public class Main : MonoBehaviour {
         {
 
             NumEqual = int.Parse(myleveldata[0]);
-            There = int.Parse(myleveldata[1]);
+            Three = int.Parse(myleveldata[1]);
             isNew = true;
             RandomMap();
         }
@@ -328,7 +326,7 @@ public class Main : MonoBehaviour {
             // For stored maps, the equation count and the count of threes come from the map's own
             // header, not from the table entry.
             NumEqual = int.Parse(compartData[0].Split(',')[1]);
-            There = int.Parse(compartData[0].Split(',')[2]);
+            Three = int.Parse(compartData[0].Split(',')[2]);
         }
         FillNumber();
         EM.CountTips();
@@ -350,10 +348,10 @@ public class Main : MonoBehaviour {
 
         int available, efficient;
         int levellink = int.Parse(myleveldata[2]);
-        // available is NumEqual minus twice There. The shuffled generator is tried only when this
+        // available is NumEqual minus twice Three. The shuffled generator is tried only when this
         // is positive, the link level is non-zero and the player is past level 10.
-        efficient = NumEqual - There;
-        available = efficient - There;
+        efficient = NumEqual - Three;
+        available = efficient - Three;
         int elementsCount = EV_Stage.GetComponent<StageSet>().GetElementsNumber();
         // This is integer division before the floor, so 7 elements gives dicount 1, and disp then
         // becomes 2.
@@ -401,11 +399,11 @@ public class Main : MonoBehaviour {
     {
         NumEqual = int.Parse(myleveldata[0]);
         LinkLevel = int.Parse(myleveldata[2]);
-        There = int.Parse(myleveldata[1]);
+        Three = int.Parse(myleveldata[1]);
 
-        randomThere = There;
+        randomThree = Three;
         Four = 0;
-        aboveTwoNum = There + Four;
+        aboveTwoNum = Three + Four;
 
         EM.ClearPool();
         // isNew is true only on the first attempt. A retry rebuilds the stage as not new.
@@ -464,30 +462,30 @@ public class Main : MonoBehaviour {
     /// <param name="equalid">Equalid.</param>
     bool AddEqual(int equalid)
     {
-        int num = 0;
+        int length = 0;
         // The chance grows as the equations left run out, so all the long equations are placed.
         // With more than one still owed, one is forced at once.
-        float chance = (float)aboveTwoNum / (float)(NumEqual - equalid);
+        float chance = (float)aboveTwoNum / (NumEqual - equalid);
         if ((UnityEngine.Random.value < chance && aboveTwoNum > 0) || aboveTwoNum > 1)
         {
             if (Four > 0)
             {
                 Four--;
-                num = 4;
+                length = 4;
             }
             else
             {
-                randomThere--;
-                num = 3;
+                randomThree--;
+                length = 3;
             }
-            aboveTwoNum = randomThere + Four;
+            aboveTwoNum = randomThree + Four;
         }
         else
         {
-            num = 2; ;
+            length = 2;
         }
 
-        EqualData ed = EM.GenerateEquation(num);
+        EqualData ed = EM.GenerateEquation(length);
         GameObject evGo = Instantiate(EV_Ins) as GameObject;
         evGo.name = "EqualVisual" + ed.ID;
         evGo.GetComponent<EqualVisual>().SetData(ed);

@@ -41,7 +41,7 @@ public class StageSet : MonoBehaviour {
 	//	5-6 RB
 	Color blue_r = new Color(1.0f,0,1.0f,1.0f);
 	//****************************初始化颜色
-	public int thereNum = 0;
+	public int threeNum = 0;
 	public Sprite tsp;
 	public Color[] HarmonyColor_1;
 	public Color[] HarmonyColor_2;
@@ -75,7 +75,7 @@ public class StageSet : MonoBehaviour {
 		isSegment = false;
 		numEqual = 0;
 		StructLevel = 0;
-		thereNum = 0;
+		threeNum = 0;
 		System.Array.Clear (array, 0, array.Length);
 		visualPool.Clear();
 		structureObject = new List<List<int>>();
@@ -94,7 +94,7 @@ public class StageSet : MonoBehaviour {
 		isSegment = false;
 		numEqual = n;
 		StructLevel = l;
-		thereNum = 0;
+		threeNum = 0;
 		System.Array.Clear (array, 0, array.Length);
 		visualPool.Clear();
 		structureObject = new List<List<int>>();
@@ -147,9 +147,9 @@ public class StageSet : MonoBehaviour {
 		ev.GetComponent<EqualVisual> ().Layout ();
 		SetInMapWithXY ((int)ev.GetComponent<EqualVisual> ().Point.x, (int)ev.GetComponent<EqualVisual> ().Point.y, ev);
 		if (ev.GetComponent<EqualVisual> ().GetData ().Length == 3) {
-			// Equations of length 3 are counted in thereNum, which is written into SerializeMap's
+			// Equations of length 3 are counted in threeNum, which is written into SerializeMap's
 			// header.
-			thereNum++;
+			threeNum++;
 		}
 		ev.transform.localScale = new Vector3 (1f, 1f, 1f);
 	}
@@ -159,7 +159,7 @@ public class StageSet : MonoBehaviour {
 		ev.GetComponent<EqualVisual> ().Layout ();
 		SetInMapWithXY ((int)ev.GetComponent<EqualVisual> ().Point.x, (int)ev.GetComponent<EqualVisual> ().Point.y, ev);
 		if (ev.GetComponent<EqualVisual> ().GetData ().Length == 3) {
-			thereNum++;
+			threeNum++;
 		}
 		ev.transform.localScale = new Vector3 (1f, 1f, 1f);
 	}
@@ -170,7 +170,7 @@ public class StageSet : MonoBehaviour {
 		// placement only clears that flag.
 		layout ();
 		if (ev.GetComponent<EqualVisual> ().GetData ().Length == 3) {
-			thereNum++;
+			threeNum++;
 		}
 		ev.transform.localScale = new Vector3 (1f, 1f, 1f);
 
@@ -1019,10 +1019,10 @@ public class StageSet : MonoBehaviour {
 		}
 	}
 	public string SerializeMap(string name){
-		// The format is a header "name,count,thereNum,StructLevel@" followed by the equations
+		// The format is a header "name,count,threeNum,StructLevel@" followed by the equations
 		// joined with "$". The final separator is trimmed, which also removes the "@" when the
 		// pool is empty.
-		string s = name + "," + visualPool.Count + "," + thereNum +","+StructLevel+ "@";
+		string s = name + "," + visualPool.Count + "," + threeNum +","+StructLevel+ "@";
 		for (int i = 0; i < visualPool.Count; i++) {
 			GameObject ev = visualPool [i];
 			s += ev.GetComponent<EqualVisual> ().Serialize () + "$";
