@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Builds each level on an integer grid of width x height cells, where a 1 in array marks an
+/// Builds each level on an integer grid of width x height cells, where a 1 in grid marks an
 /// occupied cell. Equations are placed one at a time, and each is either linked to an element of an
 /// earlier one or set apart from the rest.
 /// </summary>
@@ -10,7 +10,7 @@ public class StageSet : MonoBehaviour {
 	public GizmosStage Gizmos;
 	int width;
 	int height;
-	int[,]  array;
+	int[,]  grid;
 	List<GameObject> visualPool;
 	public int StructLevel;
 	List<string> level0list = new List<string>();
@@ -53,7 +53,7 @@ public class StageSet : MonoBehaviour {
 		// gives 9 columns.
 		width = (int)Mathf.Ceil (Gizmos.dx/Gizmos.gap)  ;
 		height = (int)Mathf.Ceil (Gizmos.dy/Gizmos.gap) ;
-		array = new int[width,height];
+		grid = new int[width,height];
 		visualPool = new List<GameObject>();
 	}
 
@@ -76,7 +76,7 @@ public class StageSet : MonoBehaviour {
 		numEqual = 0;
 		StructLevel = 0;
 		threeNum = 0;
-		System.Array.Clear (array, 0, array.Length);
+		System.Array.Clear (grid, 0, grid.Length);
 		visualPool.Clear();
 		structureObject = new List<List<int>>();
 		colorPool.Clear();
@@ -95,7 +95,7 @@ public class StageSet : MonoBehaviour {
 		numEqual = n;
 		StructLevel = l;
 		threeNum = 0;
-		System.Array.Clear (array, 0, array.Length);
+		System.Array.Clear (grid, 0, grid.Length);
 		visualPool.Clear();
 		structureObject = new List<List<int>>();
 		colorPool.Clear();
@@ -235,11 +235,11 @@ public class StageSet : MonoBehaviour {
 				GameObject tembv = visualPool [i];
 				EqualData ed = tembv.GetComponent<EqualVisual> ().GetData ();
 				for (int c = 0; c < ed.Length; c++) {
-					int num = ed.GetLinkNumByIndex (c, false);
+					int linkCount = ed.GetLinkNumByIndex (c, false);
 					string s = i.ToString () + ":" + c.ToString ();
-					if (num == 0) {
+					if (linkCount == 0) {
 						level0list.Add (s);
-					} else if (num == 1) {
+					} else if (linkCount == 1) {
 						level1list.Add (s);
 					}
 				}
@@ -305,9 +305,9 @@ public class StageSet : MonoBehaviour {
 		}
 		int i = elementsIndex[Random.Range (0, elementsIndex.Count)];
 		elementsIndex.Remove (i);
-		test (root, rootElementIndex, ev, i);
+		tryDirection (root, rootElementIndex, ev, i);
 	}
-	void test(GameObject root,int rootElementIndex,GameObject ev,int u){
+	void tryDirection(GameObject root,int rootElementIndex,GameObject ev,int u){
 		Vector2 rooteVector2 = root.GetComponent<EqualVisual> ().GetElementMapXY (rootElementIndex);
 		EqualVisual.Direction di = retryDirection [Random.Range (0, retryDirection.Count)];
 		ev.GetComponent<EqualVisual> ().SetDirection (di);
@@ -374,7 +374,7 @@ public class StageSet : MonoBehaviour {
 			// Every remaining direction is tried for this element first. The directions are then
 			// restored for the next element index.
 			if (retryDirection.Count > 0) {
-				test (root, rootElementIndex, ev, u);
+				tryDirection (root, rootElementIndex, ev, u);
 			} else {
 				retryDirection.AddRange (retryBackupDirection);
 				retryBackupDirection.Clear ();
@@ -580,7 +580,7 @@ public class StageSet : MonoBehaviour {
 				isSetIn = false;
 				break;
 			} 
-			array [_x + x * i, _y + y * i] = 1;
+			grid [_x + x * i, _y + y * i] = 1;
 		}
 
 	}
@@ -620,7 +620,7 @@ public class StageSet : MonoBehaviour {
 			if (index_x >= width || index_y >= height || index_x < 0 || index_y < 0) {
 				return false;
 			}
-			if(array [index_x, index_y] == 1){
+			if(grid [index_x, index_y] == 1){
 				return false;
 			}
 		}
@@ -697,7 +697,7 @@ public class StageSet : MonoBehaviour {
 		return false;
 	}
 	bool isOverlap(Vector2 checkp,GameObject ev){
-		// The bounds here are inclusive at width and height, unlike the array checks, so a point
+		// The bounds here are inclusive at width and height, unlike the grid checks, so a point
 		// one past the edge is still compared.
 		if (checkp.x < 0 || checkp.x > width || checkp.y > height || checkp.y < 0) {
 			return false;
@@ -772,7 +772,7 @@ public class StageSet : MonoBehaviour {
 			if (index_x >= width || index_y >= height || index_x < 0 || index_y < 0) {
 				return false;
 			}
-			if (array [index_x, index_y] == 1) {
+			if (grid [index_x, index_y] == 1) {
 				if (i % 2 == 0 && i != 0 && !isLinked) {
 					GameObject linkEv;
 					int linkElement;
@@ -846,7 +846,7 @@ public class StageSet : MonoBehaviour {
 	//显示爪子信息
 	public void ShowPose(){
 		for (int i = 0; i < visualPool.Count; i++) {
-			GameObject ev = visualPool [i];;
+			GameObject ev = visualPool [i];
 			ev.GetComponent<EqualVisual> ().ShowPose ();
 		}
 	}
