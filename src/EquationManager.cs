@@ -85,9 +85,9 @@ public class EquationManager : MonoBehaviour
         for ( int i = 0; i < 1; i++ ) {
             if ( hidePool.Count > 0 ) {
                 int randomIndex = UnityEngine.Random.Range ( 0, hidePool.Count );
-                string str = hidePool [randomIndex];
-                hidePool.Remove ( str );
-                result.Add ( str );
+                string key = hidePool [randomIndex];
+                hidePool.Remove ( key );
+                result.Add ( key );
             }
         }
         return result;
@@ -257,8 +257,8 @@ public class EquationManager : MonoBehaviour
                     // Chance of placing a decoy is the number of decoys left over the number of
                     // cells left; for 4 decoys and 8 free cells it is 0.5, so decoys tend to run
                     // out about when the cells do.
-                    float temp = (float)BigBowl.Count / (float)( elementsNum - elementsID );
-                    if ( UnityEngine.Random.value < temp ) {
+                    float chance = (float)BigBowl.Count / ( elementsNum - elementsID );
+                    if ( UnityEngine.Random.value < chance ) {
                         int index =  UnityEngine.Random.Range ( 0, BigBowl.Count );
                         data.ElementsData [j].ElementsValue = BigBowl [index];
                         BigBowl.RemoveAt ( index ); 
@@ -372,13 +372,13 @@ public class EquationManager : MonoBehaviour
                 data.ElementsData [i].ElementsValue = value;
 
                 BigBowl.Add ( value );
-                int num = 0;
+                int uses = 0;
                 foreach ( int index in BigBowl ) {
                     if ( value == index )
-                        num++;
+                        uses++;
                 }
                 // A digit that has reached Main.MaxSameNumber uses is no longer drawn at random.
-                if ( num >= Main.MaxSameNumber ) {
+                if ( uses >= Main.MaxSameNumber ) {
                     ValidBowl.Remove ( value );
                 }
             } else {
@@ -398,9 +398,9 @@ public class EquationManager : MonoBehaviour
 
         // Chance of drawing a straight digit is the straight digits left over the cells left, so
         // the run is spread over the remaining cells.
-        float a = (float)max / ( (float)elementsNum - (float)elementsID );
+        float chance = (float)max / ( elementsNum - elementsID );
 
-        if ( ValidBowl.Count > 0 && UnityEngine.Random.value > ( a ) ) {
+        if ( ValidBowl.Count > 0 && UnityEngine.Random.value > chance ) {
             int index = UnityEngine.Random.Range ( 0, ValidBowl.Count );
             int result = ValidBowl [index];
             
@@ -414,14 +414,14 @@ public class EquationManager : MonoBehaviour
             // Finds runs of diMax consecutive values in the sorted scatter list and blocks the
             // digits on each side so random picks don't form a second straight.
             for ( int i = ( diMax - 1 ); i < ScatterBowl.Count; i++ ) {
-                int num = 0;
+                int steps = 0;
                 for ( int j = 0; j < diMax - 1; j++ ) {
                     if ( ( ScatterBowl [i - j] - ScatterBowl [i - j - 1] ) == 1 ) {
-                        num++;
+                        steps++;
                     }
                 }
 
-                if ( num + 1 == diMax ) {
+                if ( steps + 1 == diMax ) {
                     int max1 = ScatterBowl [i];
                     int min1 = ScatterBowl [( i - ( diMax - 1 ) )];
                     if ( max1 + 1 < 10 )
@@ -503,79 +503,75 @@ public class EqualData
     {
         // Format is "ID,Value,Length/value,parent,index,.../operators/node or
         // null,NodeDataIndex,NodeID,LinkNum..."; it must match Serialize field for field.
-        string[] a = data.Split ( '/' );
-        string b = a [0];
-        string[] c = b.Split ( ',' );
-        ID = int.Parse ( c [0].ToString () );
-        Value = int.Parse ( c [1].ToString () );
-        Length = int.Parse ( c [2].ToString () );
+        string[] parts = data.Split ( '/' );
+        string[] header = parts [0].Split ( ',' );
+        ID = int.Parse ( header [0] );
+        Value = int.Parse ( header [1] );
+        Length = int.Parse ( header [2] );
 
-        string d = a [1];
-        string[] e = d.Split ( ',' );
+        string[] elements = parts [1].Split ( ',' );
         ElementsData = new EqualElementsData[Length];
         int index = 0;
         int elementsIndex = 0;
         while ( index < Length ) {
             EqualElementsData eed = new EqualElementsData ();
-            eed.ElementsValue = int.Parse ( e [elementsIndex].ToString () );
-            eed.ParentID = int.Parse ( e [elementsIndex + 1].ToString () );
-            eed.Index = int.Parse ( e [elementsIndex + 2].ToString () );
+            eed.ElementsValue = int.Parse ( elements [elementsIndex] );
+            eed.ParentID = int.Parse ( elements [elementsIndex + 1] );
+            eed.Index = int.Parse ( elements [elementsIndex + 2] );
             ElementsData [index] = eed;
             
             index++;
             elementsIndex += 3;
         }
-        string f = a [2];
-        string[] g = f.Split ( ',' );
+        string[] operators = parts [2].Split ( ',' );
 
         OperatorArr = new int[Length - 1];
         for ( int i = 0; i < Length - 1; i++ ) {
-            OperatorArr [i] = int.Parse ( g [i].ToString () );
+            OperatorArr [i] = int.Parse ( operators [i] );
         }
 
-        string h = a [3];
-        string[] nodeValues = h.Split ( ',' );
-        if ( nodeValues [0].ToString () != "null" ) {
-            isNode = int.Parse ( nodeValues [0].ToString () );
+        string[] nodeValues = parts [3].Split ( ',' );
+        if ( nodeValues [0] != "null" ) {
+            isNode = int.Parse ( nodeValues [0] );
         } else {
             isNode = -1;
         }
 
-        NodeDataIndex = int.Parse ( nodeValues [1].ToString () );
-        NodeID = int.Parse ( nodeValues [2].ToString () );
+        NodeDataIndex = int.Parse ( nodeValues [1] );
+        NodeID = int.Parse ( nodeValues [2] );
 
         LinkNum = new int[Length];
         for ( int j = 0; j < Length; j++ ) {
-            LinkNum [j] = int.Parse ( nodeValues [j + 3].ToString () );
+            LinkNum [j] = int.Parse ( nodeValues [j + 3] );
         }
     }
 
     public string Serialize ()
     {
-        string year = string.Empty;
-        year += ( ID.ToString () + "," + Value.ToString () + "," + Length.ToString () + "/");
+        string result = string.Empty;
+        result += ( ID.ToString () + "," + Value.ToString () + "," + Length.ToString () + "/");
         for ( int i = 0; i < Length; i++ ) {
-            year += ( ElementsData [i].ElementsValue.ToString () + "," + ElementsData [i].ParentID.ToString () 
+            result += ( ElementsData [i].ElementsValue.ToString () + "," + ElementsData [i].ParentID.ToString () 
                 + "," + ElementsData [i].Index.ToString () + ",");
         }
-        year = year.TrimEnd ( ',' ) + "/";
+        result = result.TrimEnd ( ',' ) + "/";
         for ( int i = 0; i < OperatorArr.Length; i++ ) {
-            year += ( OperatorArr [i].ToString () + ",");
+            result += ( OperatorArr [i].ToString () + ",");
         }
-        year = year.TrimEnd (',')+ "/";
+        result = result.TrimEnd (',')+ "/";
         if ( Node != null ) {
-            year += ( Node.ID.ToString() + ",");
+            result += ( Node.ID.ToString() + ",");
         } else {
-            year += "null,";
+            result += "null,";
         }
-        year += ( NodeDataIndex + "," + NodeID + ",");  
+        result += ( NodeDataIndex + "," + NodeID + ",");  
 
         for ( int i = 0; i < Length; i++ ) {
-            year += ( LinkNum [i].ToString () + "," );
+            result += ( LinkNum [i].ToString () + "," );
         }
         // Removes the trailing comma so Initialize sees exactly Length LinkNum entries.
-        year = year.Substring ( 0, year.Length - 1 );
-        return year;
+        result = result.Substring ( 0, result.Length - 1 );
+        return result;
     }
 
     /// <summary>
