@@ -76,10 +76,10 @@ public class EqualVisual : MonoBehaviour
     /// through SetData. Missing fields or non-integer text throw.
     /// </summary>
     public void Initialize(string dstr){
-        string[] s1 = dstr.Split('#');
-        string[] s2 = s1[1].Split(',');
-        Point = new Vector2(int.Parse(s2[0]),int.Parse(s2[1]));
-        direction = (Direction)int.Parse(s2[2]);
+        string[] parts = dstr.Split('#');
+        string[] place = parts[1].Split(',');
+        Point = new Vector2(int.Parse(place[0]),int.Parse(place[1]));
+        direction = (Direction)int.Parse(place[2]);
 
     }
 
@@ -88,12 +88,9 @@ public class EqualVisual : MonoBehaviour
     /// so a non-integer x or y would not parse back through int.Parse.
     /// </summary>
     public string Serialize(){
-        string ss = string.Empty;
-        ss += data.Serialize()+"#"+
+        return data.Serialize()+"#"+
         Point.x.ToString()+","+Point.y.ToString()+","+
         ((int)direction).ToString();
-
-        return ss;
     }
    
     /// <summary>
@@ -243,21 +240,21 @@ public class EqualVisual : MonoBehaviour
             // an earlier layout in that slot is destroyed, but the link sprite below is still
             // placed.
             if(data.ElementsData[i].ElementsValue>=0){
-                GameObject other;
+                GameObject element;
                 if(ts==null){
-                    other = Instantiate(Element_Ins);
-                    other.transform.parent = transform;
-                    other.name = "ElementSp"+i;
+                    element = Instantiate(Element_Ins);
+                    element.transform.parent = transform;
+                    element.name = "ElementSp"+i;
 
                 }else{
-                    other = ts.gameObject;
+                    element = ts.gameObject;
                 }
-                other.transform.localPosition = new Vector3((gap+ i*gap) * elementX, (gap+ i*gap) * elementY, 0);
-                iTween.Stop(other);
-                iTween.ScaleTo(other,iTween.Hash("scale",Vector3.one,"time",0.3f));
-                other.GetComponent<NumberLayout>().SetNumber(data.GetValueByElementIndex(i));
+                element.transform.localPosition = new Vector3((gap+ i*gap) * elementX, (gap+ i*gap) * elementY, 0);
+                iTween.Stop(element);
+                iTween.ScaleTo(element,iTween.Hash("scale",Vector3.one,"time",0.3f));
+                element.GetComponent<NumberLayout>().SetNumber(data.GetValueByElementIndex(i));
 
-                GameObject messupTip = other.transform.FindChild("MessupTip").gameObject;
+                GameObject messupTip = element.transform.FindChild("MessupTip").gameObject;
                 messupTip.GetComponent<SpriteRenderer>().color = Color[data.ElementsData[i].ParentID];
 
                 // The hint key is ParentID and Index written as digits side by side. It must match
@@ -276,16 +273,16 @@ public class EqualVisual : MonoBehaviour
                     c.b*=0.75f;
                     c.a=0.9f;
 
-                    other.GetComponent<NumberLayout>().SetColor(c);
-                    other.GetComponent<NumberLayout>().SetScale(1.2f);
+                    element.GetComponent<NumberLayout>().SetColor(c);
+                    element.GetComponent<NumberLayout>().SetScale(1.2f);
                 
 
                 }else{
 
                     messupTip.SetActive(false);
 
-                    other.GetComponent<NumberLayout>().SetColor(UnityEngine.Color.white);
-                    other.GetComponent<NumberLayout>().SetScale(1f);
+                    element.GetComponent<NumberLayout>().SetColor(UnityEngine.Color.white);
+                    element.GetComponent<NumberLayout>().SetScale(1f);
 
                 }
 
@@ -295,16 +292,16 @@ public class EqualVisual : MonoBehaviour
                     Destroy(ts.gameObject);
             }
             ts = transform.FindChild("ElementLinkSp"+i);
-            GameObject other2;
+            GameObject link;
             if(ts==null){
-                other2 = Instantiate(ElementLink_Ins);
-                other2.transform.parent = transform;
-                other2.name = "ElementLinkSp"+i;
+                link = Instantiate(ElementLink_Ins);
+                link.transform.parent = transform;
+                link.name = "ElementLinkSp"+i;
             }else{
-                other2 = ts.gameObject;
+                link = ts.gameObject;
             }
 
-            other2.transform.localPosition = new Vector3((gap+ i*gap) * elementX, (gap+ i*gap) * elementY, 1);
+            link.transform.localPosition = new Vector3((gap+ i*gap) * elementX, (gap+ i*gap) * elementY, 1);
 
             // A value of -1 in particular picks the link sprite by NodeID: link_1_BG when NodeID
             // is 1, otherwise link_2_BG. Every other value, including other negatives, gets
@@ -314,13 +311,13 @@ public class EqualVisual : MonoBehaviour
 
 
                 if(id == 1){
-                    other2.GetComponent<SpriteRenderer>().sprite = link_1_BG;
+                    link.GetComponent<SpriteRenderer>().sprite = link_1_BG;
                 }else{
-                    other2.GetComponent<SpriteRenderer>().sprite = link_2_BG;
+                    link.GetComponent<SpriteRenderer>().sprite = link_2_BG;
                 }
 
             }else{
-                other2.GetComponent<SpriteRenderer>().sprite = link_0_BG;
+                link.GetComponent<SpriteRenderer>().sprite = link_0_BG;
             }
 
 
@@ -691,28 +688,28 @@ public class EqualVisual : MonoBehaviour
 
     float delaytime = 0;
      void flower(){
-        GameObject o = transform.FindChild("twig").gameObject;
-        iTween.ScaleTo(o,iTween.Hash("scale",new Vector3(0,0,0),"time",0.5f,"easetype",iTween.EaseType.easeInOutQuint));
+        GameObject twig = transform.FindChild("twig").gameObject;
+        iTween.ScaleTo(twig,iTween.Hash("scale",new Vector3(0,0,0),"time",0.5f,"easetype",iTween.EaseType.easeInOutQuint));
 
-        GameObject o2 = transform.FindChild("dot").gameObject;
-        iTween.ScaleTo(o2,iTween.Hash("scale",new Vector3(0,0,0),"time",0.5f,"easetype",iTween.EaseType.easeInOutQuint));
+        GameObject dot = transform.FindChild("dot").gameObject;
+        iTween.ScaleTo(dot,iTween.Hash("scale",new Vector3(0,0,0),"time",0.5f,"easetype",iTween.EaseType.easeInOutQuint));
 
-        GameObject o3 = transform.FindChild("ValueSp").gameObject;
-        iTween.ScaleTo(o3,iTween.Hash("scale",new Vector3(0,0,0),"time",0.5f,"easetype",iTween.EaseType.easeOutBack,"delay",0.3f));
+        GameObject valueSp = transform.FindChild("ValueSp").gameObject;
+        iTween.ScaleTo(valueSp,iTween.Hash("scale",new Vector3(0,0,0),"time",0.5f,"easetype",iTween.EaseType.easeOutBack,"delay",0.3f));
 
         for (int i = 0; i < data.Length; i++)
         {
-            GameObject oe = transform.FindChild("ElementLinkSp" + i).gameObject;
-            iTween.ScaleTo(oe,iTween.Hash("scale",Vector3.zero,"time",0.5f,"easetype",iTween.EaseType.easeInOutQuint));
-            iTween.MoveTo(oe,iTween.Hash("x",0,"y",0,"islocal",true,"time",0.5f,"easetype",iTween.EaseType.easeInOutQuint));
+            GameObject link = transform.FindChild("ElementLinkSp" + i).gameObject;
+            iTween.ScaleTo(link,iTween.Hash("scale",Vector3.zero,"time",0.5f,"easetype",iTween.EaseType.easeInOutQuint));
+            iTween.MoveTo(link,iTween.Hash("x",0,"y",0,"islocal",true,"time",0.5f,"easetype",iTween.EaseType.easeInOutQuint));
             if(data.ElementsData[i].ElementsValue>=0){
-                GameObject oeC = transform.FindChild("ElementSp" + i).gameObject;
-                iTween.ScaleTo(oeC,iTween.Hash("scale",Vector3.zero,"time",0.5f,"easetype",iTween.EaseType.easeInOutQuint));
+                GameObject element = transform.FindChild("ElementSp" + i).gameObject;
+                iTween.ScaleTo(element,iTween.Hash("scale",Vector3.zero,"time",0.5f,"easetype",iTween.EaseType.easeInOutQuint));
             }
             if(i<data.Length-1){
-                GameObject ob = transform.FindChild("nodebackground" + i).gameObject;
-                iTween.ScaleTo(ob,iTween.Hash("scale",Vector3.zero,"time",0.5f,"easetype",iTween.EaseType.easeInOutQuint));
-                iTween.MoveTo(ob,iTween.Hash("x",0,"y",0,"islocal",true,"time",0.5f,"easetype",iTween.EaseType.easeInOutQuint));
+                GameObject nodeBackground = transform.FindChild("nodebackground" + i).gameObject;
+                iTween.ScaleTo(nodeBackground,iTween.Hash("scale",Vector3.zero,"time",0.5f,"easetype",iTween.EaseType.easeInOutQuint));
+                iTween.MoveTo(nodeBackground,iTween.Hash("x",0,"y",0,"islocal",true,"time",0.5f,"easetype",iTween.EaseType.easeInOutQuint));
             }
         }
 
@@ -723,34 +720,34 @@ public class EqualVisual : MonoBehaviour
         // The icon is created at the scene root, not under this object, so it survives the twig
         // and badge shrinking. It is found again by its name "icon"+ID, which therefore has to be
         // unique in the scene.
-        GameObject o4 = new GameObject();
-        o4.name = "icon"+data.ID;
-        o4.AddComponent<SpriteRenderer>().sprite = LikeSp;
-        o4.transform.localPosition = transform.position;
+        GameObject icon = new GameObject();
+        icon.name = "icon"+data.ID;
+        icon.AddComponent<SpriteRenderer>().sprite = LikeSp;
+        icon.transform.localPosition = transform.position;
         Color c = Value_Ins.transform.FindChild("BG").GetComponent<SpriteRenderer>().color;
-        o4.GetComponent<SpriteRenderer>().color = c;
-        o4.transform.localScale = Vector3.zero;
+        icon.GetComponent<SpriteRenderer>().color = c;
+        icon.transform.localScale = Vector3.zero;
 
                     
-        iTween.RotateFrom(o4,iTween.Hash("z",180,"islocal",true,"time",0.5f,"easetype",iTween.EaseType.easeOutBack,"delay",0.25f));
-        iTween.ScaleTo(o4,iTween.Hash("scale",new Vector3(1.2f,0.75f,0),"time",0.25f,"easetype",iTween.EaseType.linear,"delay",0.3f));
-        iTween.ScaleTo(o4,iTween.Hash("scale",new Vector3(0.75f,1.2f,0),"time",0.25f,"easetype",iTween.EaseType.linear,"delay",0.55f));
-        iTween.ScaleTo(o4,iTween.Hash("scale",new Vector3(1f,1f,0),"time",0.25f,"easetype",iTween.EaseType.linear,"delay",0.8f));
+        iTween.RotateFrom(icon,iTween.Hash("z",180,"islocal",true,"time",0.5f,"easetype",iTween.EaseType.easeOutBack,"delay",0.25f));
+        iTween.ScaleTo(icon,iTween.Hash("scale",new Vector3(1.2f,0.75f,0),"time",0.25f,"easetype",iTween.EaseType.linear,"delay",0.3f));
+        iTween.ScaleTo(icon,iTween.Hash("scale",new Vector3(0.75f,1.2f,0),"time",0.25f,"easetype",iTween.EaseType.linear,"delay",0.55f));
+        iTween.ScaleTo(icon,iTween.Hash("scale",new Vector3(1f,1f,0),"time",0.25f,"easetype",iTween.EaseType.linear,"delay",0.8f));
 
-        iTween.ScaleTo(o4,iTween.Hash("scale",new Vector3(0.5f,0.5f,0),"time",0.2f,"easetype",iTween.EaseType.easeInBack,"delay",1.9f));
+        iTween.ScaleTo(icon,iTween.Hash("scale",new Vector3(0.5f,0.5f,0),"time",0.2f,"easetype",iTween.EaseType.easeInBack,"delay",1.9f));
        
        // Spreads the icons evenly across x from -1.6 to 1.6, one slot per data.ID. With a pool
        // count of 5, ID 2 lands at -1.6 + 2 * 0.8 = 0. A pool count of 1 divides by zero, so at
        // least two equations are needed here.
-       iTween.MoveTo(o4,iTween.Hash("position",new Vector3(-1.6f + (data.ID) * 3.2f/(poolcount-1),0.8f,1),"time",0.35f,"delay",1.9f));
+       iTween.MoveTo(icon,iTween.Hash("position",new Vector3(-1.6f + (data.ID) * 3.2f/(poolcount-1),0.8f,1),"time",0.35f,"delay",1.9f));
 
          // Subtracting delaytime cancels the random start delay from ShowFlower, so every icon
          // collapses on a schedule set only by its ID. ID 3 starts collapsing 4.65 s after
          // ShowFlower was called, whatever the random delay was.
-         iTween.ScaleTo(o4,iTween.Hash("scale",new Vector3(0.4f,0.6f,0),"time",0.15f,"easetype",iTween.EaseType.linear,"delay",data.ID * 0.05f+ 4.5f- delaytime));
+         iTween.ScaleTo(icon,iTween.Hash("scale",new Vector3(0.4f,0.6f,0),"time",0.15f,"easetype",iTween.EaseType.linear,"delay",data.ID * 0.05f+ 4.5f- delaytime));
          // When this final tween ends, destroyself runs on this component, which removes both the
          // icon and this equation.
-         iTween.ScaleTo(o4,iTween.Hash("scale",new Vector3(0.7f,0f,0),"time",0.1f,"easetype",iTween.EaseType.linear,"delay",data.ID * 0.05f + 4.7f - delaytime,"oncomplete","destroyself","oncompletetarget",gameObject));
+         iTween.ScaleTo(icon,iTween.Hash("scale",new Vector3(0.7f,0f,0),"time",0.1f,"easetype",iTween.EaseType.linear,"delay",data.ID * 0.05f + 4.7f - delaytime,"oncomplete","destroyself","oncompletetarget",gameObject));
 
 
                     
@@ -759,30 +756,30 @@ public class EqualVisual : MonoBehaviour
         Invoke("replaceIcon",2f);
 
         
-        float a = UnityEngine.Random.value * 360;
+        float startAngle = UnityEngine.Random.value * 360;
         
         // Eight petals are spaced 45 degrees apart from a random start angle, each flying 0.8
         // units out from the badge. The colour of each is jittered by up to ±0.125 per channel and
         // shown at half alpha.
         for (int i = 0; i < 8; i++)
         {
-                GameObject oc2 = new GameObject();
-                oc2.name = "flower"+i;
-                oc2.AddComponent<SpriteRenderer>().sprite = 
-                o3.transform.FindChild("BG").GetComponent<SpriteRenderer>().sprite;
-                oc2.transform.parent = transform;
-                oc2.transform.localPosition = Vector3.zero;
+                GameObject petal = new GameObject();
+                petal.name = "flower"+i;
+                petal.AddComponent<SpriteRenderer>().sprite = 
+                valueSp.transform.FindChild("BG").GetComponent<SpriteRenderer>().sprite;
+                petal.transform.parent = transform;
+                petal.transform.localPosition = Vector3.zero;
                 c = Value_Ins.transform.FindChild("BG").GetComponent<SpriteRenderer>().color;
                 c.a = 0.5f;
                 c.r+= -0.125f + UnityEngine.Random.value * 0.25f;
                 c.g+= -0.125f + UnityEngine.Random.value * 0.25f;
                 c.b+= -0.125f + UnityEngine.Random.value * 0.25f;
-                oc2.GetComponent<SpriteRenderer>().color = c;
-                oc2.transform.localScale = Vector3.zero;
-                iTween.ScaleTo(oc2,iTween.Hash("scale",new Vector3(0.2f,0.2f,0),"time",0.35f,"easetype",iTween.EaseType.easeOutCirc,"delay",0.2f + 0.025f * i));
-                iTween.ScaleTo(oc2,iTween.Hash("scale",Vector3.zero,"time",0.5f,"easetype",iTween.EaseType.easeInCirc,"delay",0.55f + 0.025f * i));
+                petal.GetComponent<SpriteRenderer>().color = c;
+                petal.transform.localScale = Vector3.zero;
+                iTween.ScaleTo(petal,iTween.Hash("scale",new Vector3(0.2f,0.2f,0),"time",0.35f,"easetype",iTween.EaseType.easeOutCirc,"delay",0.2f + 0.025f * i));
+                iTween.ScaleTo(petal,iTween.Hash("scale",Vector3.zero,"time",0.5f,"easetype",iTween.EaseType.easeInCirc,"delay",0.55f + 0.025f * i));
                 
-                iTween.MoveTo(oc2,iTween.Hash("position",new Vector3(Mathf.Cos(Mathf.Deg2Rad * (a + i * 45)) * 0.8f,Mathf.Sin( Mathf.Deg2Rad * (a + i * 45)) * 0.8f,0) + o3.transform.localPosition,"time",1f,"islocal",true,"delay",0.2f + 0.025f * i));
+                iTween.MoveTo(petal,iTween.Hash("position",new Vector3(Mathf.Cos(Mathf.Deg2Rad * (startAngle + i * 45)) * 0.8f,Mathf.Sin( Mathf.Deg2Rad * (startAngle + i * 45)) * 0.8f,0) + valueSp.transform.localPosition,"time",1f,"islocal",true,"delay",0.2f + 0.025f * i));
                 
         }
     }
