@@ -23,15 +23,15 @@ public class PageView : MonoBehaviour {
 	void Awake () {
 		Camera c = Camera.main;
 		float height = c.orthographicSize*2.0F;
-		float width = height * (float)Screen.width/(float)Screen.height;
+		float width = height * Screen.width/Screen.height;
 		world_Width = width;
 		print(width+"/"+height);
 		print(""+Screen.width+"/"+Screen.height);
 		Gap = world_Width;
 
 
-		float sx = (float)Screen.width/width;
-		ratio = (float)sx;
+		float sx = Screen.width/width;
+		ratio = sx;
 
 		if(GameData.instance().isiPad())
 		{
@@ -53,7 +53,7 @@ public class PageView : MonoBehaviour {
 			iTween.Stop(Content);
 
 			isDrag = true;
-			aa = 0;
+			releaseSpeed = 0;
 
 		}
 		if(gesture.Phase == ContinuousGesturePhase.Updated)
@@ -103,9 +103,9 @@ public class PageView : MonoBehaviour {
 				{
 
 					float curX = getX(i);
-					float n = Mathf.Abs(Content.transform.localPosition.x - curX );
-					near = Mathf.Min(n,near);
-					if(near == n){
+					float distance = Mathf.Abs(Content.transform.localPosition.x - curX );
+					near = Mathf.Min(distance,near);
+					if(near == distance){
 						Index = i;
 					}
 				}
@@ -116,30 +116,30 @@ public class PageView : MonoBehaviour {
 				float movey = gesture.DeltaMove.y;
 				if(isXAxis)
 				{
-					aa = movex;	
+					releaseSpeed = movex;	
 				}else
 				{	
 					
 					
-					aa = movey;
+					releaseSpeed = movey;
 				}
 			}
 			isDrag = false;
 		}
 
 	}
-	private float aa = 0;
+	private float releaseSpeed = 0;
 	private float miny;
 	
 	void Update() {
 		if(!isPage)
 		{
 			if(!isDrag){
-				if (aa != 0) {
-					Content.transform.localPosition = new Vector3(Content.transform.localPosition.x + (isXAxis ? aa : 0),Content.transform.localPosition.y + (isXAxis ? 0 : aa),-10);
-					aa *= 0.9f;
-					if (Mathf.Abs(aa) < 0.001f) {
-						aa = 0;
+				if (releaseSpeed != 0) {
+					Content.transform.localPosition = new Vector3(Content.transform.localPosition.x + (isXAxis ? releaseSpeed : 0),Content.transform.localPosition.y + (isXAxis ? 0 : releaseSpeed),-10);
+					releaseSpeed *= 0.9f;
+					if (Mathf.Abs(releaseSpeed) < 0.001f) {
+						releaseSpeed = 0;
 					}
 				}
 				
