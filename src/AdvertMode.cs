@@ -61,7 +61,7 @@ public class AdvertMode : MonoBehaviour {
             time += 35;
             popTimeAndLevel(35);
         }
-        else if (level ==5)
+        else if (level == MaxLevel)
         {
             // The win flag must be set before ShowDialog, which picks the buttons from it. The
             // saved AD flag is cleared and written before the dialog appears.
@@ -152,7 +152,7 @@ public class AdvertMode : MonoBehaviour {
         Color outColor=BgButton.GetComponent<Image>().color;
         outColor.a=0.5f;
         BgButton.GetComponent<Button>().enabled=false;
-        BgButton.GetComponent<Image>().DOColor(outColor,1.0f).OnComplete(closePromotionAdable);
+        BgButton.GetComponent<Image>().DOColor(outColor,1.0f).OnComplete(closeDialogAdable);
         ResponderDialog.transform.FindChild("WordText").GetComponent<Text>().DOFade(1,0.5f);
         ResponderDialog.transform.FindChild("LINE").transform.localScale =new Vector3(0,1,0);
         ResponderDialog.transform.FindChild("LINE").DOScale(Vector3.one,0.5f).SetEase(Ease.OutBack).SetDelay(0.3f);
@@ -191,13 +191,13 @@ public class AdvertMode : MonoBehaviour {
         }
     }
 
-    private void closePromotionAdable()
+    private void closeDialogAdable()
     {
         GameObject BgButton=ResponderDialog.transform.FindChild("bgbutton").gameObject;
         BgButton.GetComponent<Button>().enabled=true;
     }
     /// <summary>
-    /// The dialog is deactivated only in HidePromotion, after the background's 0.5s delay and 0.5s
+    /// The dialog is deactivated only in HideResponderDialog, after the background's 0.5s delay and 0.5s
     /// fade, so the shorter tweens finish while it is visible. The button takes no clicks during
     /// the fade.
     /// </summary>
@@ -211,7 +211,7 @@ public class AdvertMode : MonoBehaviour {
         ResponderDialog.transform.FindChild("LINE").DOScale(new Vector3(0,1,0),0.35f).SetEase(Ease.InBack);
         Color outColor=BgButton.GetComponent<Image>().color;
         outColor.a=0;
-        BgButton.GetComponent<Image>().DOColor(outColor,0.5f).OnComplete(HidePromotion).SetDelay(0.5f);
+        BgButton.GetComponent<Image>().DOColor(outColor,0.5f).OnComplete(HideResponderDialog).SetDelay(0.5f);
         BgButton.GetComponent<Button>().enabled=false;
         ResponderDialog.transform.FindChild("Image").transform.DOScale(Vector3.zero,0.35f).SetEase(Ease.InBack).SetDelay(0.2f);
         ResponderDialog.transform.FindChild("Image").transform.DORotate(new Vector3(0,0,0), 0.35f).SetEase(Ease.InBack).SetDelay(0.2f);
@@ -225,7 +225,7 @@ public class AdvertMode : MonoBehaviour {
 			MenuBtn.transform.DOScale(Vector3.zero,0.5f).SetEase(Ease.InBack);
         }    
     }
-    void HidePromotion()
+    void HideResponderDialog()
     {
         ResponderDialog.gameObject.SetActive(false);
     }
