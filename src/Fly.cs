@@ -5,7 +5,7 @@ public class Fly : MonoBehaviour {
     private Vector3 target = Vector3.zero;
     private bool hasTarget;
     private string id_index;
-    private bool isT;
+    private bool isHoming;
     private float tsp;
     private float tan;
     private float tan_0;
@@ -29,13 +29,13 @@ public class Fly : MonoBehaviour {
         GetComponent<SpriteRenderer > ().color = e.Color [(int)p.z];
         
 
-        isT = false;
-        Invoke ( "T", Random.Range ( 0.4f, 1.5f ) );
+        isHoming = false;
+        Invoke ( "StartHoming", Random.Range ( 0.4f, 1.5f ) );
     }
 
-    private void T ()
+    private void StartHoming ()
     {
-        isT = true;
+        isHoming = true;
     }
 
 	// Update is called once per frame
@@ -43,7 +43,7 @@ public class Fly : MonoBehaviour {
     {
         // Flies only once SetPosition has given a target, wherever it lies (the origin too).
         if ( hasTarget ) {
-            if ( isT ) {
+            if ( isHoming ) {
                 float tarangle = Mathf.Atan2 (target.y - transform.position.y, target.x - transform.position.x) * Mathf.Rad2Deg;
                 float v = Vector2.Distance(new Vector2(transform.position.x, transform.position.y), new Vector2(target.x, target.y));
                 float v_t = Mathf.DeltaAngle(angle, tarangle);
@@ -61,7 +61,7 @@ public class Fly : MonoBehaviour {
                     GameObject.Find ( "EV_Stage" ).GetComponent<StageSet> ().ShowTips ( id_index );
                 }
             } else {
-                // Before T fires, the petal curves: the turn rate eases toward tan and speed eases
+                // Before StartHoming fires, the petal curves: the turn rate eases toward tan and speed eases
                 // toward 0.05.
                 tan_0 += ( tan - tan_0 ) * 0.03f;
                 angle += tan_0 * -1f;

@@ -8,9 +8,9 @@ public class Motion : MonoBehaviour {
 	public void DestorySelf()
 	{
 		// The object is destroyed one second later.
-		Invoke ("de", 1);
+		Invoke ("destroyNow", 1);
 	}
-	void de()
+	void destroyNow()
 	{
 		iTween.Stop (gameObject);
 		Destroy (gameObject);
@@ -18,12 +18,12 @@ public class Motion : MonoBehaviour {
 	public void SetNewPos(Vector2 pos)
 	{
 		p = pos;
-		// Bobbing is paused during the 0.5 second move; test resumes it when the move completes.
+		// Bobbing is paused during the 0.5 second move; resumeMotion resumes it when the move completes.
 		iTween.Pause (gameObject);
 		iTween.MoveTo (gameObject, iTween.Hash ("x", pos.x,"y", pos.y,
-			"time",0.5f,"oncomplete","test","oncompletetarget",gameObject));
+			"time",0.5f,"oncomplete","resumeMotion","oncompletetarget",gameObject));
 	}
-	void test()
+	void resumeMotion()
 	{
 		iTween.Resume (gameObject);
 	}

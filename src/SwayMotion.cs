@@ -19,17 +19,17 @@ public class SwayMotion : MonoBehaviour
     void OnEnable()
     {
         transform.rotation = Quaternion.Euler(new Vector3(0, 0, 5));
-        TestA();
+        SwayClockwise();
 
     }
 
-    void TestA()
+    void SwayClockwise()
     {
-        t = gameObject.transform.DORotate(new Vector3(0, 0, -10), 2, DG.Tweening.RotateMode.LocalAxisAdd).OnComplete(TestB).SetEase(DG.Tweening.Ease.Linear);
+        t = gameObject.transform.DORotate(new Vector3(0, 0, -10), 2, DG.Tweening.RotateMode.LocalAxisAdd).OnComplete(SwayAnticlockwise).SetEase(DG.Tweening.Ease.Linear);
     }
-    void TestB()
+    void SwayAnticlockwise()
     {
-        t = gameObject.transform.DORotate(new Vector3(0, 0, 10), 2, DG.Tweening.RotateMode.LocalAxisAdd).OnComplete(TestA).SetEase(DG.Tweening.Ease.Linear);
+        t = gameObject.transform.DORotate(new Vector3(0, 0, 10), 2, DG.Tweening.RotateMode.LocalAxisAdd).OnComplete(SwayClockwise).SetEase(DG.Tweening.Ease.Linear);
     }
 
     void OnDisable()
