@@ -15,7 +15,7 @@ public class GameData
 	public PlayerData pd = new PlayerData();
 	public bool isFirstInstant = true;
 	public string APPID = "YOUR_APP_ID";
-	public bool isEevryplayEnable = false;
+	public bool isEveryplayEnable = false;
 
 
 	private static GameData self;
@@ -34,10 +34,10 @@ public class GameData
 
 	public bool isiPhoneX(){
 		Debug.Log (Screen.width +" / " + Screen.height);
-		Debug.Log ((float)Screen.height/(float)Screen.width);
+		Debug.Log ((float)Screen.height/Screen.width);
 		// Portrait height-to-width ratio above 1.9, e.g. 1125x2436 gives 2.17 (true) and 1080x1920
 		// gives 1.78 (false).
-		if ((float)Screen.height/(float)Screen.width > 1.9f) {
+		if ((float)Screen.height/Screen.width > 1.9f) {
 			return true;
 		} 
 		return false;
@@ -150,7 +150,6 @@ public class GameData
 
 	public string LoadEditorData()
 	{
-		StreamReader sr = null;
 		TextAsset text = Resources.Load("EditorData") as TextAsset;
 		return text.text;
 	}
@@ -181,7 +180,7 @@ public class PlayerData
 
 	public  int firstHint = 1;
 
-	public int lanType = 7;
+	public int lanType = (int)LanguageData.LanType.NONE;
 
 	public int skinID = 0;
 	public List<int> skinlock;
@@ -244,14 +243,14 @@ public class PlayerData
 	public void initialize(string str)
 	{
 		// Needs all 8 fields and at least 4 skin values; int.Parse throws on a malformed save.
-		string[] data1 = str.Split('^');
-		tips = int.Parse(data1[0]);
-		level = int.Parse(data1[1]);
-		AD = int.Parse(data1[2]);
-		data = data1[3];
+		string[] fields = str.Split('^');
+		tips = int.Parse(fields[0]);
+		level = int.Parse(fields[1]);
+		AD = int.Parse(fields[2]);
+		data = fields[3];
 
 		pdTipsPool = new List<string>();
-		string hintData = data1[4];
+		string hintData = fields[4];
 		// An empty field holds no hint.
 		string[] hints = hintData.Split(new char[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries);
 		for (int i = 0; i < hints.Length; i++)
@@ -259,10 +258,10 @@ public class PlayerData
 			pdTipsPool.Add(hints[i]);
 		}
 
-		firstHint = int.Parse(data1[5]);
-		skinID = int.Parse(data1[6]);
+		firstHint = int.Parse(fields[5]);
+		skinID = int.Parse(fields[6]);
 
-		string skinData = data1[7];
+		string skinData = fields[7];
 		string[] skins = skinData.Split(',');
 		skinlock = new List<int> ();
 		for (int j = 0; j < 4; j++)
@@ -278,11 +277,11 @@ public class PlayerData
 
 	public void initializeWithFileData(string str)
 	{
-		string[] data1 = str.Split(',');
-		lanType = int.Parse(data1[0]);
+		string[] fields = str.Split(',');
+		lanType = int.Parse(fields[0]);
 		// A file holding only the language leaves mute unchanged.
-		if (data1.Length>1) {
-			mute = int.Parse(data1[1]);
+		if (fields.Length>1) {
+			mute = int.Parse(fields[1]);
 		}
 
 		GameObject.Find("Script").GetComponent<GameUI>().UpdateMusicUI();

@@ -712,7 +712,7 @@ public class GameUI : MonoBehaviour
                     ShopScene.transform.FindChild("Image").DOScale(Vector3.one, 0.5f).SetEase(Ease.OutBack);
                 }
 
-                ShopScene.transform.FindChild("Image").DORotate(new Vector3(0, 0, 90), 0.5f).SetEase(Ease.OutBack); ;
+                ShopScene.transform.FindChild("Image").DORotate(new Vector3(0, 0, 90), 0.5f).SetEase(Ease.OutBack);
 
                 Color DC = new Color();
                 DC.r = DC.g = DC.b = 1.0f;
@@ -1183,8 +1183,7 @@ public class GameUI : MonoBehaviour
         // languages get only Weibo, centred.
         if (GameData.instance().lanData.type != LanguageData.LanType.Chinese && GameData.instance().lanData.type != LanguageData.LanType.ChineseT)
         {
-            GameObject weibo_ = ShareDiglog.gameObject.transform.FindChild("WeiboButton").gameObject;
-            weibo_.transform.localPosition = new Vector3(0, 0, -100);
+            weibo.transform.localPosition = new Vector3(0, 0, -100);
 
             fb = ShareDiglog.gameObject.transform.FindChild("FBButton").gameObject;
             twitter = ShareDiglog.gameObject.transform.FindChild("TwitterButton").gameObject;

@@ -9,7 +9,7 @@ public class SplashLogo : MonoBehaviour
         // Holding activation lets the scene load in the background while the splash stays visible.
         this.async.allowSceneActivation = false;
         // After two seconds the loaded scene is allowed to activate.
-        base.Invoke("GoNextScene", 2f);
+        Invoke("GoNextScene", 2f);
     }
 
     private void GoNextScene()

@@ -68,7 +68,7 @@ public class TimeMode : MonoBehaviour {
 		level++;
 		// The budget replaces leftover time rather than adding to it: 20 + level × 3.5, so level 1
 		// gets 23.5 s and level 10 gets 55 s.
-		GetComponent<TimeMode> ().time = 20f + (float)level * 3.5f;
+		GetComponent<TimeMode> ().time = 20f + level * 3.5f;
 		popTimeAndLevel (time);
 	}
 
@@ -299,7 +299,7 @@ public class TimeMode : MonoBehaviour {
 		GetComponent<Main> ().isGameStart = true;
 		isWatchAD = false;
 		isStartChallenge = true;
-		GetComponent<TimeMode> ().time = 20f + (float)level * 3.5f;
+		GetComponent<TimeMode> ().time = 20f + level * 3.5f;
 		popTimeAndLevel (time);
 		HideContinueDialog ();
 	}
