@@ -22,15 +22,15 @@ public class GizmosStage : MonoBehaviour
 
             // CeilToInt of dx/gap lines start at ox, so no line is drawn at ox+dx when dx is an
             // exact multiple of gap; with dx=10, gap=1 that gives 10 lines, x=-5..4.
-            int a = Mathf.CeilToInt ( ( dx / gap ) );
-            for ( int i = 0; i < a; i++ ) {
+            int lineCount = Mathf.CeilToInt ( ( dx / gap ) );
+            for ( int i = 0; i < lineCount; i++ ) {
                 Vector3 p0 = ( new Vector3 ( ( ox + ( ( i + 0 ) * ( gap ) ) ), oy, 0 ) ) + transform.position;
                 Vector3 p1 = ( new Vector3 ( ( ox + ( ( i + 0 ) * ( gap ) ) ), oy + dy, 0 ) ) + transform.position;
                 Gizmos.DrawLine ( p0, p1 );
             }
 
-            a = Mathf.CeilToInt ( ( dy / gap ) );
-            for ( int i = 0; i < a; i++ ) {
+            lineCount = Mathf.CeilToInt ( ( dy / gap ) );
+            for ( int i = 0; i < lineCount; i++ ) {
                 Vector3 p0 = ( new Vector3 ( ox, ( oy + ( ( i + 0 ) * gap ) ), 0f ) ) + transform.position;
                 Vector3 p1 = ( new Vector3 ( ox + dx, ( oy + ( ( i + 0 ) * gap ) ), 0f ) ) + transform.position;
                 Gizmos.DrawLine ( p0, p1 );
@@ -80,16 +80,16 @@ public class GizmosStage : MonoBehaviour
 
             GL.Color ( new Color ( 0.5f, 0.1f, 0.1f, 0.1f ) );
 
-            int a = Mathf.CeilToInt ( ( dx / gap ) );
-            for ( int i = 0; i < a; i++ ) {
+            int lineCount = Mathf.CeilToInt ( ( dx / gap ) );
+            for ( int i = 0; i < lineCount; i++ ) {
                 Vector3 p0 = ( new Vector3 ( ( ox + ( ( i + 0 ) * ( gap ) ) ), oy, 0 ) );
                 Vector3 p1 = ( new Vector3 ( ( ox + ( ( i + 0 ) * ( gap ) ) ), oy + dy, 0 ) );
                 GL.Vertex ( p0 );
                 GL.Vertex ( p1 );
             }
 
-            a = Mathf.CeilToInt ( ( dy / gap ) );
-            for ( int i = 0; i < a; i++ ) {
+            lineCount = Mathf.CeilToInt ( ( dy / gap ) );
+            for ( int i = 0; i < lineCount; i++ ) {
                 Vector3 p0 = ( new Vector3 ( ox, ( oy + ( ( i + 0 ) * gap ) ), 0f ) );
                 Vector3 p1 = ( new Vector3 ( ox + dx, ( oy + ( ( i + 0 ) * gap ) ), 0f ) );
                 GL.Vertex ( p0 );

@@ -14,12 +14,12 @@ public class LanguageData {
 	public void parseData(string data)
 	{
 		ArrayList arr = new ArrayList(data.Split('\n'));
-		foreach(string a in arr){
-				int indexOf =a.IndexOf(":");
+		foreach(string line in arr){
+				int indexOf =line.IndexOf(":");
 				if (indexOf < 0)
 					continue;
-				string key = a.Substring(0,indexOf);
-				string value = a.Substring(indexOf+1,a.Length-(indexOf+1));
+				string key = line.Substring(0,indexOf);
+				string value = line.Substring(indexOf+1,line.Length-(indexOf+1));
 				content.Add(key,value);
 		}
 	}
